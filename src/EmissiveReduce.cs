@@ -1,0 +1,27 @@
+using UnityEngine;
+
+public class EmissiveReduce : MonoBehaviour
+{
+    public float reduce = 0.8f;
+    Material m;
+    private void Start()
+    {
+        // sharedMaterial means the fade applies to every renderer using this material.
+        m = GetComponent<MeshRenderer>().sharedMaterial;
+    }
+
+    public void MaxIntensity(float intensity = 3)
+    {
+        m.SetColor("_EmissionColor", new Color(1, 1, 1, 1) * intensity);
+    }
+
+    private void Update()
+    {
+        Color c = m.GetColor("_EmissionColor");
+        // Drops by 5 per second per channel, so intensity 3 fades in 0.6 s.
+        c.r -= 5 * Time.deltaTime;
+        c.g -= 5 * Time.deltaTime;
+        c.b -= 5 * Time.deltaTime;
+        m.SetColor("_EmissionColor", c);
+    }
+}

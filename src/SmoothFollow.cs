@@ -1,0 +1,52 @@
+using UnityEngine;
+
+public class SmoothFollow : MonoBehaviour
+{
+
+    // The target we are following
+    public Transform target;
+
+    public float distance = 10.0f;
+
+    public float height = 5.0f;
+
+    public float heightDamping = 2.0f;
+    public float rotationDamping = 3.0f;
+
+    [AddComponentMenu("Camera-Control/Smooth Follow")]
+
+    void LateUpdate()
+    {
+        // No need to run all this crap without a target.
+        if (!target)
+            return;
+
+        // Only the yaw and height are damped; the camera ignores the target's pitch and roll.
+        float wantedRotationAngle = target.eulerAngles.y;
+        float wantedHeight = target.position.y + height;
+
+        float currentRotationAngle = transform.eulerAngles.y;
+        float currentHeight = transform.position.y;
+
+        // Damp the rotation around the y-axis
+        currentRotationAngle = Mathf.LerpAngle(currentRotationAngle, wantedRotationAngle, rotationDamping * Time.deltaTime);
+
+        // Damp the height
+        currentHeight = Mathf.Lerp(currentHeight, wantedHeight, heightDamping * Time.deltaTime);
+
+        // Convert the angle into a rotation
+        Quaternion currentRotation = Quaternion.Euler(0.0f, currentRotationAngle, 0.0f);
+
+        // Set the position of the camera on the x-z plane to:
+        // distance meters behind the target
+        transform.position = target.position;
+        // Places the camera distance units behind the target along the damped yaw.
+        transform.position -= currentRotation * Vector3.forward * distance;
+
+        // Set the height of the camera
+        transform.position = new Vector3(transform.position.x, currentHeight, transform.position.z);
+
+        // Always look at the target
+        transform.LookAt(target);
+    }
+}
