@@ -1,4 +1,4 @@
-using SteamAchievements;
+using static SteamAchievements;
 using UnityEngine;
 
 public class Arch : MonoBehaviour

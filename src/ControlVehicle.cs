@@ -203,7 +203,7 @@ public class ControlVehicle : MonoBehaviour
         // Cleared before the actions run; Thrusting and Boosting set it again, and the coast-down
         // block further down only runs when neither did.
         isThrusting = false;
-        if (WaveRider.state == WaveRider.GameState.Game)
+        if (WaveRider.state == WaveRider.GameState.Driving)
         {
             //Actions
             Thrusting();
@@ -1024,12 +1024,12 @@ public class ControlVehicle : MonoBehaviour
 
     void KillMyself()
     {
-        // A scene with a "Race" object kills the player through the race, and only during the Game
+        // A scene with a "Race" object kills the player through the race, and only during the Driving
         // state; otherwise the racer respawns itself.
         GameObject a = GameObject.Find("Race");
         if (a != null)
         {
-            if (WaveRider.state == WaveRider.GameState.Game)
+            if (WaveRider.state == WaveRider.GameState.Driving)
             {
                 a.GetComponent<Race>().KillPlayer();
             }
