@@ -51,6 +51,7 @@ namespace UnityEngine
             Time.Reset();
             Device.Reset();
             Physics.Reset();
+            Periphery.Reset();
             PlayerPrefs.DeleteAll();
             SceneManager.SetActive("Untitled", -1);
         }
@@ -459,6 +460,8 @@ namespace UnityEngine
                 object v = f.GetValue(from);
                 if (v is Array a)
                     v = a.Clone();
+                else if (v is Events.UnityEventBase)
+                    v = Activator.CreateInstance(v.GetType());
                 else if (v is IList && v.GetType().IsGenericType)
                     v = Activator.CreateInstance(v.GetType(), v);
                 f.SetValue(to, v);

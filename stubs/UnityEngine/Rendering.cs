@@ -4,27 +4,16 @@ using System.Globalization;
 
 namespace UnityEngine
 {
-    public class Texture : Object
-    {
-        public int width, height;
-    }
+    public class Texture : Object { }
 
-    public class Texture2D : Texture
-    {
-        public Texture2D() { }
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
-    }
+    public class Texture2D : Texture { }
 
-    public class Sprite : Object
-    {
-        public Texture2D texture;
-    }
+    public class Sprite : Object { }
 
     public class Material : Object
     {
         readonly Dictionary<string, float> floats = new Dictionary<string, float>();
         readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
-        readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
         internal Renderer owner;
 
         public Material() { }
@@ -34,7 +23,6 @@ namespace UnityEngine
             name = source.name;
             floats = new Dictionary<string, float>(source.floats);
             colors = new Dictionary<string, Color>(source.colors);
-            textures = new Dictionary<string, Texture>(source.textures);
         }
 
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
@@ -43,9 +31,6 @@ namespace UnityEngine
         public void SetFloat(string property, float value) => floats[property] = value;
         public Color GetColor(string property) => colors.TryGetValue(property, out Color c) ? c : new Color(0, 0, 0, 0);
         public void SetColor(string property, Color value) => colors[property] = value;
-        public Texture GetTexture(string property) => textures.TryGetValue(property, out Texture t) ? t : null;
-        public void SetTexture(string property, Texture value) => textures[property] = value;
-        public bool HasProperty(string property) => floats.ContainsKey(property) || colors.ContainsKey(property) || textures.ContainsKey(property);
     }
 
     public class Renderer : Component

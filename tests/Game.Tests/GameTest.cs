@@ -15,6 +15,7 @@ public abstract class GameTest
         WaveRider.gameSpeed = 1;
         WaveRider.hardcore = WaveRider.demo = WaveRider.tourism = false;
         RaceManager.carDamaged = false;
+        Steamworks.SteamUserStats.Reset();
     }
 
     protected static void Hold(KeyCode key, float seconds)
