@@ -123,7 +123,7 @@ public class EndingText : MonoBehaviour
 
         if (subTimer != null)
         {
-            subTimer.time = timer;
+            timer = subTimer.time;
         }
 
         TimesManager.ins.CheckSubtimerRecord("hardcore");

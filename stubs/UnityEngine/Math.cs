@@ -305,8 +305,8 @@ namespace UnityEngine
         public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
         public static Color ColorHSV()
         {
-            float h = value * 6, f = h - Mathf.Floor(h);
-            float[] c = { 1, 1 - f, 0, 0, f, 1 };
+            float h = value * 6, f = h - Mathf.Floor(h), s = value, v = value;
+            float[] c = { v, v * (1 - s * f), v * (1 - s), v * (1 - s), v * (1 - s + s * f), v };
             int i = (int)h % 6;
             return new Color(c[i], c[(i + 4) % 6], c[(i + 2) % 6], 1);
         }

@@ -236,7 +236,7 @@ namespace UnityEngine
                         contacts = new[] { new ContactPoint { point = point, thisCollider = a, otherCollider = b } }
                     };
                     if (overlap.x > 0 && overlap.y > 0 && overlap.z > 0)
-                        Separate(a, b, aMoves ? ra : null, bMoves ? rb : null, overlap);
+                        Separate(a, b, aMoves ? ra : null, bMoves ? rb : null, overlap, rel);
                 }
 
             foreach (var p in nowTriggers)
@@ -255,9 +255,13 @@ namespace UnityEngine
                 touching[p.Key] = p.Value;
         }
 
-        static void Separate(Collider a, Collider b, Rigidbody ra, Rigidbody rb, Vector3 overlap)
+        static void Separate(Collider a, Collider b, Rigidbody ra, Rigidbody rb, Vector3 overlap, Vector3 rel)
         {
-            int axis = overlap.x < overlap.y ? (overlap.x < overlap.z ? 0 : 2) : (overlap.y < overlap.z ? 1 : 2);
+            // The boxes part along the axis they came together on last: the least overlap for the speed they close at.
+            int axis = 0;
+            for (int i = 1; i < 3; i++)
+                if (overlap[i] / (Mathf.Abs(rel[i]) + 0.01f) < overlap[axis] / (Mathf.Abs(rel[axis]) + 0.01f))
+                    axis = i;
             Vector3 n = Vector3.zero;
             n[axis] = a.Box.min[axis] + a.Box.max[axis] < b.Box.min[axis] + b.Box.max[axis] ? -1 : 1;
             float share = ra != null && rb != null ? 0.5f : 1;
