@@ -36,16 +36,9 @@ public class RaceScene
     {
         Box("Ground", new Vector3(0, -0.5f, 1000), new Vector3(400, 1, 2200));
 
-        GameObject sounds = new GameObject("Sounds");
-        foreach (string n in new[] { "sound_crashLow", "sound_crashMed", "sound_crashHigh", "sound_scraping", "sound_engine", "sound_turning", "sound_boost" })
-        {
-            GameObject g = new GameObject(n);
-            g.AddComponent<AudioSource>();
-            g.transform.parent = sounds.transform;
-        }
-
         player = new GameObject("Player") { tag = "Player" };
         player.transform.position = new Vector3(0, 0.5f, 0);
+
         Rigidbody rb = player.AddComponent<Rigidbody>();
         rb.useGravity = false;
         player.AddComponent<BoxCollider>().size = new Vector3(2, 0.4f, 4);
@@ -61,6 +54,14 @@ public class RaceScene
         GameObject stoplight = new GameObject("Stoplight");
         stoplight.transform.SetParent(graphic.transform, false);
         stoplight.AddComponent<MeshRenderer>();
+        GameObject sounds = new GameObject("Sounds");
+        sounds.transform.SetParent(player.transform, false);
+        foreach (string n in new[] { "sound_crashLow", "sound_crashMed", "sound_crashHigh", "sound_scraping", "sound_engine", "sound_turning", "sound_boost" })
+        {
+            GameObject g = new GameObject(n);
+            g.AddComponent<AudioSource>();
+            g.transform.SetParent(sounds.transform, false);
+        }
         vehicle = player.AddComponent<ControlVehicle>();
         vehicle.vehiGraphic = graphic.transform;
         vehicle.layerMask = 1 << GroundLayer;
