@@ -131,9 +131,8 @@ namespace Rewired
 
                 public IEnumerable<ActionElementMap> ElementMapsWithAction(ControllerType controllerType, string actionName, bool skipDisabledMaps)
                 {
-                    if (controllerType != ControllerType.Keyboard)
-                        return Enumerable.Empty<ActionElementMap>();
-                    return Input.KeysFor(actionName).Select(k => new ActionElementMap(actionName, k.ToString())).ToList();
+                    return Input.KeysFor(actionName).Where(k => k >= KeyCode.JoystickButton0 == (controllerType == ControllerType.Joystick))
+                        .Select(k => new ActionElementMap(actionName, k.ToString())).ToList();
                 }
             }
         }

@@ -31,7 +31,7 @@ namespace UnityEngine
         public static bool usingJoystick;
         public static Vector3 mousePosition;
 
-        public static void Press(KeyCode key) { held.Add(key); anyInput = true; }
+        public static void Press(KeyCode key) { held.Add(key); anyInput = true; usingJoystick = key >= KeyCode.JoystickButton0; }
         public static void Release(KeyCode key) => held.Remove(key);
         public static void ReleaseAll() => held.Clear();
         /// <summary>Moves a device axis such as "Mouse ScrollWheel" or a stick; 0 lets the bound keys drive it again.</summary>

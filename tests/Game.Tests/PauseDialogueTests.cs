@@ -255,5 +255,8 @@ public class PauseDialogueTests : GameTest
         Assert.Equal(Color.clear, rows[0].color);
         Engine.Run(1);
         Assert.Equal(1, actions.childCount);
+        Device.Press(KeyCode.JoystickButton0);
+        tut.ShowAction("Thrust");
+        Assert.Equal("Thrust - JoystickButton0", actions.GetChild(1).GetComponentInChildren<Text>().text);
     }
 }
