@@ -23,7 +23,6 @@ namespace Cinemachine
 
     public class CinemachineComposer : CinemachineComponentBase
     {
-        public float m_ScreenX = 0.5f;
         public float m_ScreenY = 0.5f;
     }
 

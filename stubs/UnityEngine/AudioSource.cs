@@ -37,7 +37,6 @@ namespace UnityEngine
         public AudioClip clip;
         public bool loop;
         public bool playOnAwake = true;
-        public bool mute;
         public float time;
         public float spatialBlend;
         public float dopplerLevel = 1;

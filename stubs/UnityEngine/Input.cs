@@ -33,7 +33,6 @@ namespace UnityEngine
 
         public static void Press(KeyCode key) { held.Add(key); anyInput = true; usingJoystick = key >= KeyCode.JoystickButton0; }
         public static void Release(KeyCode key) => held.Remove(key);
-        public static void ReleaseAll() => held.Clear();
         /// <summary>Moves a device axis such as "Mouse ScrollWheel" or a stick; 0 lets the bound keys drive it again.</summary>
         public static void SetAxis(string name, float value) { axes[name] = value; anyInput = true; }
 
@@ -78,11 +77,9 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) => Device.frameStart.Contains(key);
         public static bool GetKeyDown(KeyCode key) => Device.frameStart.Contains(key) && !Device.previous.Contains(key);
         public static bool GetKeyUp(KeyCode key) => !Device.frameStart.Contains(key) && Device.previous.Contains(key);
-        public static bool anyKey => Device.frameStart.Count > 0;
         public static bool anyKeyDown => Device.frameStart.Any(k => !Device.previous.Contains(k));
         public static Vector3 mousePosition => Device.mousePosition;
         public static string[] GetJoystickNames() => Device.JoystickNames.ToArray();
-        public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
 
         public static bool GetButton(string name) => GetNamedButton(name);
         public static bool GetButtonDown(string name) => GetNamedButtonDown(name);

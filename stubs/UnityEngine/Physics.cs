@@ -35,8 +35,6 @@ namespace UnityEngine
             pendingVelocity += mode == ForceMode.Force ? force * (dt / mass) : mode == ForceMode.Acceleration ? force * dt
                 : mode == ForceMode.Impulse ? force / mass : force;
         }
-
-        public void MovePosition(Vector3 p) => transform.position = p;
     }
 
     public class Collider : Behaviour
@@ -137,7 +135,6 @@ namespace UnityEngine
         public Rigidbody rigidbody => collider.attachedRigidbody;
         public GameObject gameObject => collider.gameObject;
         public Transform transform => rigidbody != null ? rigidbody.transform : collider.transform;
-        public int contactCount => contacts.Length;
         public ContactPoint GetContact(int index) => contacts[index];
     }
 
@@ -145,7 +142,6 @@ namespace UnityEngine
     {
         public const int IgnoreRaycastLayer = 1 << 2;
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public const int AllLayers = ~0;
         public static Vector3 gravity = new Vector3(0, -9.81f, 0);
         public static bool queriesHitTriggers = true;
 

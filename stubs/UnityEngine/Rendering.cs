@@ -45,23 +45,10 @@ namespace UnityEngine
             set { shared = new[] { value }; }
         }
 
-        public Material[] sharedMaterials { get { return (Material[])shared.Clone(); } set { shared = (Material[])value.Clone(); } }
-
         public Material material
         {
             get { return Own(0); }
             set { sharedMaterial = value; }
-        }
-
-        public Material[] materials
-        {
-            get
-            {
-                for (int i = 0; i < shared.Length; i++)
-                    Own(i);
-                return (Material[])shared.Clone();
-            }
-            set { sharedMaterials = value; }
         }
 
         Material Own(int i)
@@ -86,7 +73,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float fieldOfView = 60;
-        public float nearClipPlane = 0.3f;
         public float farClipPlane = 1000;
 
         public static Camera main
@@ -179,7 +165,6 @@ namespace UnityEngine
     public static class ColorUtility
     {
         public static string ToHtmlStringRGB(Color c) => Hex(c.r) + Hex(c.g) + Hex(c.b);
-        public static string ToHtmlStringRGBA(Color c) => ToHtmlStringRGB(c) + Hex(c.a);
         static string Hex(float v) => Mathf.RoundToInt(Mathf.Clamp01(v) * 255).ToString("X2", CultureInfo.InvariantCulture);
     }
 

@@ -14,15 +14,11 @@ namespace UnityEngine
 
         public static float timeScale = 1;
         public static float fixedDeltaTime = 0.02f;
-        public static float maximumDeltaTime = 0.3333333f;
         public static float deltaTime => inFixedStep ? fixedDeltaTime : delta;
         public static float unscaledDeltaTime => unscaledDelta;
-        public static float smoothDeltaTime => delta;
-        public static float fixedUnscaledDeltaTime => timeScale > 0 ? fixedDeltaTime / timeScale : fixedDeltaTime;
         public static float time { get; private set; }
         public static float fixedTime { get; internal set; }
         public static float unscaledTime { get; private set; }
-        public static float realtimeSinceStartup => unscaledTime;
         public static float timeSinceLevelLoad { get; internal set; }
         public static int frameCount { get; private set; }
 
@@ -51,15 +47,12 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static bool isDebugBuild => true;
         static void Send(object message, string stack, LogType type) => Application.Raise(message?.ToString() ?? "Null", stack, type);
         public static void Log(object message) => Send(message, "", LogType.Log);
         public static void Log(object message, Object context) => Log(message);
         public static void LogWarning(object message) => Send(message, "", LogType.Warning);
         public static void LogError(object message) => Send(message, "", LogType.Error);
         public static void LogException(Exception e) => Send(e.GetType().Name + ": " + e.Message, e.StackTrace, LogType.Exception);
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
     }
 
     public static class Application
@@ -69,13 +62,6 @@ namespace UnityEngine
         /// <summary>Set by the host: true runs the scripts as in the editor.</summary>
         public static bool isEditor;
         public static bool isPlaying => true;
-        public static int targetFrameRate = -1;
-        public static string version = "1.0";
-        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
-        public static string persistentDataPath => Path.GetTempPath();
-        public static bool isQuitting { get; private set; }
-        public static void Quit() { isQuitting = true; }
-        public static void OpenURL(string url) { }
 
         internal static void Raise(string message, string stack, LogType type)
         {
@@ -84,8 +70,6 @@ namespace UnityEngine
                 Console.Error.WriteLine(type + ": " + message + (type == LogType.Exception ? "\n" + stack : ""));
         }
     }
-
-    public enum RuntimePlatform { WindowsPlayer, LinuxPlayer, OSXPlayer }
 
     public static class PlayerPrefs
     {
@@ -98,7 +82,6 @@ namespace UnityEngine
         public static float GetFloat(string key, float defaultValue = 0) => prefs.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
         public static string GetString(string key, string defaultValue = "") => prefs.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
         public static bool HasKey(string key) => prefs.ContainsKey(key);
-        public static void DeleteKey(string key) => prefs.Remove(key);
         public static void DeleteAll() => prefs.Clear();
         public static void Save() { }
     }
