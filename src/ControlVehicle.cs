@@ -231,7 +231,8 @@ public class ControlVehicle : MonoBehaviour
 
             if (canPowerUp)
             {
-                if (player.GetButton("Time Control"))
+                timeSlowCooling = player.GetButton("Time Control");
+                if (timeSlowCooling)
                 {
                     Timecontrol();
                 }

@@ -195,8 +195,8 @@ public class Race : MonoBehaviour
 
     /// <summary>
     /// Shows the time since the last checkpoint and compares it with the best time saved in
-    /// PlayerPrefs. The key is scene name + "l" + lap + "c" + checkpoint. The first pass defaults
-    /// to the current time, so no difference is shown and nothing is saved.
+    /// PlayerPrefs. The key is scene name + "l" + lap + "c" + checkpoint. The first pass saves the
+    /// current time as the best, so no difference is shown.
     /// </summary>
     public void RenderCheckpointTime()
     {
@@ -207,6 +207,8 @@ public class Race : MonoBehaviour
         Debug.Log(index);
         float finaltime = PlayerPrefs.GetFloat(index, checkpointTime); //Check for record
         Debug.Log(finaltime);
+        if (!PlayerPrefs.HasKey(index))
+            PlayerPrefs.SetFloat(index, checkpointTime);
         string extra = "";
         if (checkpointTime < finaltime)
         {

@@ -18,7 +18,7 @@ public class VocalSynthesis : MonoBehaviour
     {
         voiceReflections.text += myThoughts[aLetter];
         if (myThoughts[aLetter] != ' ' && myThoughts[aLetter] != '.')
-            myLungs.PlayOneShot(voices[Random.Range(0, voices.Length - 1)]);
+            myLungs.PlayOneShot(voices[Random.Range(0, voices.Length)]);
 
         if(aLetter < myThoughts.Length - 1)
         {

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Cinemachine (virtual cameras): a virtual camera follows and aims at its targets, the brain passes its lens to the Camera.
+// Stand-in for Unity's Cinemachine (virtual cameras): a virtual camera follows and aims at its targets, the brain puts the Camera at the live one's place and passes its lens.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -86,6 +86,7 @@ namespace Cinemachine
             if (cam == null || CinemachineVirtualCamera.live.Count == 0)
                 return;
             CinemachineVirtualCamera vcam = CinemachineVirtualCamera.live[CinemachineVirtualCamera.live.Count - 1];
+            cam.transform.position = vcam.transform.position;
             cam.fieldOfView = vcam.m_Lens.FieldOfView;
             cam.farClipPlane = vcam.m_Lens.FarClipPlane;
         }

@@ -156,7 +156,8 @@ public class HudCameraTests : GameTest
         var tour = Hud<UITourism>().GetComponent<Text>();
         var ps = Hud<ColorToSpeed>().gameObject.AddComponent<ParticleSystem>();
         var sg = Hud<UISpeedGroup>();
-        sg.timeControlIndicator = sg.healControlIndicator = I(sg);
+        sg.healControlIndicator = I(sg);
+        var clock = sg.timeControlIndicator = new GameObject().AddComponent<Image>();
         var arrow = Hud<LookatIfExists>().gameObject.AddComponent<MeshRenderer>();
         var goal = new GameObject { tag = "objective" };
         goal.transform.position = new Vector3(50, 0, 0);
@@ -175,7 +176,13 @@ public class HudCameraTests : GameTest
         Assert.Equal(1, ps.main.startColor.color.a);
         Assert.True(arrow.enabled);
         Assert.Equal(90, arrow.transform.eulerAngles.y, 1f);
-        Assert.Equal(0.1f, I(sg).color.r);
+        Assert.Equal((0.1f, 1f), (I(sg).color.r, clock.color.r));
+        Device.Press(KeyCode.Q);
+        Engine.Step(2);
+        Assert.Equal(0.1f, clock.color.r);
+        Device.Release(KeyCode.Q);
+        Engine.Step(2);
+        Assert.Equal(1, clock.color.r);
     }
 
     [Fact]
@@ -186,6 +193,7 @@ public class HudCameraTests : GameTest
         Hold(KeyCode.W, 1);
         Assert.Same(s.racer.transform, v.m_Follow);
         Assert.Equal(201, s.camera.GetComponent<Camera>().farClipPlane, 4f);
+        Assert.InRange((s.racer.transform.position - Camera.main.transform.position).z, 8, 12);
     }
 
     [Fact]
@@ -247,6 +255,6 @@ public class HudCameraTests : GameTest
         Hold(KeyCode.F1, 2);
         Assert.Equal(new Vector3(0, 0, -10), tp.m_FollowOffset);
         Assert.True(Vector3.Distance(f.target.position + new Vector3(0, 5, -10), f.transform.position) < 0.2f);
-        Assert.Equal(Vector3.forward, l.transform.forward);
+        Assert.Equal((Camera.main.transform.position - l.transform.position).normalized, l.transform.forward);
     }
 }

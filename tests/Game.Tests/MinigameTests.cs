@@ -50,7 +50,6 @@ public class MinigameTests : GameTest
     [Fact]
     public void PassedCarsScoreAndACrashResetsTheScoreAndGlitches()
     {
-        PlayerPrefs.SetInt("MiniGame_HighScore", 1);
         Text score = null, high = null;
         Build(300, 5);
         Engine.Load("Minigame", () =>
@@ -62,22 +61,19 @@ public class MinigameTests : GameTest
             ui.lose = Clip("lose");
             Set(ui, "scoreText", score = new GameObject("Score").AddComponent<Text>(), "highScoreText", high = new GameObject("High").AddComponent<Text>());
         });
-        Assert.Equal("0001", high.text);
-        Engine.Run(3.2f);
-        Assert.Equal("0001", score.text);
-        Engine.Run(2);
-        Assert.Equal("0002", score.text);
-        Assert.Equal("0002", high.text);
-
         Hold(KeyCode.D, 0.2f);
-        Engine.Run(1.2f);
-        Assert.Equal("0000", score.text);
+        Engine.Run(2.3f);
         Assert.True(glitch.enabled);
+        Assert.Equal(("0000", "0000", 0), (score.text, high.text, PlayerPrefs.GetInt("MiniGame_HighScore")));
         Engine.Run(0.6f);
         Assert.False(glitch.enabled);
-        Assert.Equal("0000", score.text);
-        Assert.Equal("0002", high.text);
-        Assert.Equal(2, PlayerPrefs.GetInt("MiniGame_HighScore"));
+
+        Hold(KeyCode.A, 0.2f);
+        Engine.Run(3.8f);
+        Assert.Equal(("0002", "0002", 2), (score.text, high.text, PlayerPrefs.GetInt("MiniGame_HighScore")));
+        Hold(KeyCode.D, 0.2f);
+        Engine.Run(1.2f);
+        Assert.Equal(("0000", "0002"), (score.text, high.text));
     }
 
     [Fact]

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Steamworks;
 using UnityEngine;
@@ -167,18 +168,21 @@ public class PauseDialogueTests : GameTest
         var w = t.gameObject.AddComponent<UITypeWriter>();
         var v = UI<VocalSynthesis>("Voice");
         var lungs = v.gameObject.AddComponent<AudioSource>();
-        v.voices = new[] { Clip(0) };
+        v.voices = new[] { Clip(0), Clip(0) };
         v.voiceReflections = UI<Text>("Said");
         Engine.Step(2);
         w.StartTypingLocalizedText("hint_tutorial");
-        v.ReachOutIntoTheVoid("Hi. Yo");
+        v.ReachOutIntoTheVoid("Hi. Ride on, rider. Yo");
         Engine.Run(0.35f);
         Assert.Equal("Lea", t.text);
-        Engine.Run(2);
+        var heard = new HashSet<AudioClip>();
+        for (int i = 0; i < 130; i++, Engine.Step(1))
+            heard.Add(lungs.lastOneShot);
         Assert.Equal("Learn to ride.", t.text);
         Assert.Equal(0, w.rt.anchoredPosition.y);
-        Assert.Equal("Hi. Yo", v.voiceReflections.text);
-        Assert.Equal(4, lungs.oneShotCount);
+        Assert.Equal("Hi. Ride on, rider. Yo", v.voiceReflections.text);
+        Assert.Equal(16, lungs.oneShotCount);
+        Assert.Superset(v.voices.ToHashSet(), heard);
         Engine.Run(3);
         Assert.Equal(250, w.rt.anchoredPosition.y);
     }

@@ -5,7 +5,7 @@ using static WaveRider.GameState;
 
 public class RaceTests : GameTest
 {
-    readonly RaceScene s;
+    RaceScene s;
     Race race => s.race.GetComponent<Race>();
 
     public RaceTests()
@@ -63,8 +63,6 @@ public class RaceTests : GameTest
     [Fact]
     public void CheckpointsCountInOrderWithTimeHealthRespawnAndSplitTimes()
     {
-        PlayerPrefs.SetFloat("HW1l0c1", 100);
-        PlayerPrefs.SetFloat("HW1l0c2", 0.01f);
         At(30);
         At(300);
         Assert.Equal(0, s.racer.checkpoint);
@@ -75,12 +73,20 @@ public class RaceTests : GameTest
         Assert.Equal("45", s.timer.text);
         Assert.Equal(s.vehicle.spawnHealth, s.vehicle.health);
         Assert.Equal(150, s.racer.respawnPosition.z);
-        Assert.Matches(@"^Checkpoint #1: 00:00\.\d\d\n-99\.\d\d$", s.notification.text);
-        Assert.True(PlayerPrefs.GetFloat("HW1l0c1") < 1);
-
+        Assert.Matches(@"^Checkpoint #1: 00:00\.\d\d$", s.notification.text);
+        Engine.Run(1);
         At(300);
-        Assert.Matches(@"^Checkpoint #2: 00:00\.\d\d\n\+00\.\d\d$", s.notification.text);
-        Assert.Equal(0.01f, PlayerPrefs.GetFloat("HW1l0c2"));
+        At(450);
+
+        Engine.SceneFiller = n => s = RaceScene.Build(n);
+        new GameObject().AddComponent<Menu>().RestartScene();
+        At(30);
+        Engine.Run(1);
+        At(150);
+        Assert.Matches(@"^Checkpoint #1: 00:01\.\d\d\n\+\d\d\.\d\d$", s.notification.text);
+        At(300);
+        Assert.Matches(@"^Checkpoint #2: 00:00\.\d\d\n-\d\d\.\d\d$", s.notification.text);
+        Assert.True(PlayerPrefs.GetFloat("HW1l0c1") < 1 && PlayerPrefs.GetFloat("HW1l0c2") < 1);
     }
 
     [Fact]

@@ -57,7 +57,7 @@ namespace Minigame.Scripts
 				.Do(_ => aS.PlayOneShot(lose))
 				.Do(_ => PunchScore(Vector2.down, lose.length)),
 				onScored
-				.Where(_ => score > highScore || (score == 0 && highScore == 0))
+				.Where(_ => score > highScore)
 				.Do(_ => highScore++) // Highscore
 				.Do(_ => PlayerPrefs.SetInt(MINIGAME_HIGHSCORE_DATA_KEY, highScore))
 				.Do(_ => UpdateHighScoreText()))
