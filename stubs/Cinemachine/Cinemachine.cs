@@ -7,7 +7,6 @@ namespace Cinemachine
     public struct LensSettings
     {
         public float FieldOfView;
-        public float NearClipPlane;
         public float FarClipPlane;
         public float Dutch;
     }
@@ -30,7 +29,7 @@ namespace Cinemachine
     {
         internal static readonly List<CinemachineVirtualCamera> live = new List<CinemachineVirtualCamera>();
 
-        public LensSettings m_Lens = new LensSettings { FieldOfView = 60, NearClipPlane = 0.3f, FarClipPlane = 1000 };
+        public LensSettings m_Lens = new LensSettings { FieldOfView = 60, FarClipPlane = 1000 };
         public Transform m_Follow;
         public Transform m_LookAt;
 
@@ -73,12 +72,11 @@ namespace Cinemachine
         public enum Style { Cut, EaseInOut, EaseIn, EaseOut, HardIn, HardOut, Linear }
 
         public Style m_Style;
-        public float m_Time;
     }
 
     public class CinemachineBrain : MonoBehaviour
     {
-        public CinemachineBlendDefinition m_DefaultBlend = new CinemachineBlendDefinition { m_Style = CinemachineBlendDefinition.Style.EaseInOut, m_Time = 2 };
+        public CinemachineBlendDefinition m_DefaultBlend = new CinemachineBlendDefinition { m_Style = CinemachineBlendDefinition.Style.EaseInOut };
 
         void LateUpdate()
         {

@@ -153,7 +153,6 @@ namespace DG.Tweening
             if (instance == null)
             {
                 var go = new GameObject("[DOTween]");
-                go.hideFlags = HideFlags.HideAndDontSave;
                 DontDestroyOnLoad(go);
                 instance = go.AddComponent<TweenRunner>();
             }

@@ -11,7 +11,6 @@ namespace Rewired.UI.ControlMapper
     public class ControlMapper : MonoBehaviour
     {
         public LanguageData language;
-        public UnityEvent onScreenOpened = new UnityEvent();
         public UnityEvent onScreenClosed = new UnityEvent();
 
         public bool isOpen { get; private set; }
@@ -20,7 +19,6 @@ namespace Rewired.UI.ControlMapper
         {
             isOpen = true;
             gameObject.SetActive(true);
-            onScreenOpened.Invoke();
         }
 
         public void Close()

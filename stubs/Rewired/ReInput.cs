@@ -1,5 +1,5 @@
 // Stand-in for Rewired (input library): players read actions from the engine's named inputs (InputConfig.txt).
-// Host entry: ReInput.DisconnectController(name) raises ControllerDisconnectedEvent, as when a pad is unplugged.
+// Host entry: ReInput.DisconnectController() raises ControllerDisconnectedEvent, as when a pad is unplugged.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -25,14 +25,6 @@ namespace Rewired
 
     public class ControllerStatusChangedEventArgs : EventArgs
     {
-        public readonly string controllerName;
-        public readonly ControllerType controllerType;
-
-        public ControllerStatusChangedEventArgs(string controllerName, ControllerType controllerType)
-        {
-            this.controllerName = controllerName;
-            this.controllerType = controllerType;
-        }
     }
 
     public class Controller
@@ -65,9 +57,9 @@ namespace Rewired
 
         public static readonly PlayerHelper players = new PlayerHelper();
 
-        public static void DisconnectController(string name)
+        public static void DisconnectController()
         {
-            ControllerDisconnectedEvent?.Invoke(new ControllerStatusChangedEventArgs(name, ControllerType.Joystick));
+            ControllerDisconnectedEvent?.Invoke(new ControllerStatusChangedEventArgs());
         }
 
         public sealed class PlayerHelper

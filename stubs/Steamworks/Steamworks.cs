@@ -25,11 +25,6 @@ namespace Steamworks
 
     public enum EChatEntryType
     {
-        k_EChatEntryTypeInvalid = 0,
-        k_EChatEntryTypeChatMsg = 1,
-        k_EChatEntryTypeTyping = 2,
-        k_EChatEntryTypeInviteGame = 3,
-        k_EChatEntryTypeEmote = 4
     }
 
     public struct GameOverlayActivated_t

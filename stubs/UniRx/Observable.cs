@@ -128,7 +128,6 @@ namespace UniRx
             if (instance == null)
             {
                 var go = new GameObject("[UniRx]");
-                go.hideFlags = HideFlags.HideAndDontSave;
                 DontDestroyOnLoad(go);
                 instance = go.AddComponent<GameLoop>();
             }

@@ -1,6 +1,4 @@
 // Stand-in for Unity's audio components (AudioSource, AudioClip, AudioListener, filters): plays clips as time advances.
-using UnityEngine.Audio;
-
 namespace UnityEngine
 {
     public enum AudioRolloffMode { Logarithmic, Linear, Custom }
@@ -43,7 +41,6 @@ namespace UnityEngine
         public float maxDistance = 500;
         public float spread;
         public AudioRolloffMode rolloffMode;
-        public AudioMixerGroup outputAudioMixerGroup;
 
         public AudioClip lastOneShot { get; private set; }
         public int oneShotCount { get; private set; }

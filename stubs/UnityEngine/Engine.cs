@@ -95,9 +95,7 @@ namespace UnityEngine
                 if (!c.startCalled && Runs(c))
                 {
                     c.startCalled = true;
-                    object r = Call(c, "Start");
-                    if (r is IEnumerator e && c is MonoBehaviour mb)
-                        StartCoroutine(mb, e);
+                    Call(c, "Start");
                 }
 
             fixedAccumulator += Time.deltaTime;
@@ -105,13 +103,11 @@ namespace UnityEngine
             {
                 fixedAccumulator -= Time.fixedDeltaTime;
                 Time.inFixedStep = true;
-                Time.fixedTime += Time.fixedDeltaTime;
                 foreach (Component c in Live())
                     if (c.startCalled && Runs(c))
                         Call(c, "FixedUpdate");
                 Physics.Simulate(Time.fixedDeltaTime);
                 Time.inFixedStep = false;
-                ResumeCoroutines(y => y is WaitForFixedUpdate);
             }
 
             foreach (Component c in Live())
@@ -131,8 +127,7 @@ namespace UnityEngine
             }
             invokes.RemoveAll(v => !v.target);
 
-            ResumeCoroutines(y => y == null || y is WaitForSeconds w && Time.time >= w.seconds || y is Coroutine co && co.done
-                || y is IEnumerator e && !e.MoveNext());
+            ResumeCoroutines(y => y == null || y is WaitForSeconds w && Time.time >= w.seconds);
 
             foreach (Component c in Live())
                 if (c.startCalled && Runs(c))
@@ -263,8 +258,7 @@ namespace UnityEngine
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            Coroutine co = new Coroutine { owner = owner };
-            co.stack.Push(routine);
+            Coroutine co = new Coroutine { owner = owner, routine = routine };
             coroutines.Add(co);
             Advance(co);
             return co;
@@ -272,31 +266,16 @@ namespace UnityEngine
 
         static void Advance(Coroutine co)
         {
-            while (co.stack.Count > 0)
+            bool more;
+            try { more = co.routine.MoveNext(); }
+            catch (Exception ex) { Debug.LogException(ex); more = false; }
+            if (!more)
             {
-                IEnumerator e = co.stack.Peek();
-                bool more;
-                try { more = e.MoveNext(); }
-                catch (Exception ex) { Debug.LogException(ex); more = false; co.stack.Clear(); }
-                if (!more)
-                {
-                    if (co.stack.Count > 0)
-                        co.stack.Pop();
-                    continue;
-                }
-                object y = e.Current;
-                if (y is IEnumerator nested && !(y is CustomYieldInstruction))
-                {
-                    co.stack.Push(nested);
-                    continue;
-                }
-                if (y is WaitForSeconds w)
-                    y = new WaitForSeconds(Time.time + w.seconds);
-                co.waitingOn = y;
+                coroutines.Remove(co);
                 return;
             }
-            co.done = true;
-            coroutines.Remove(co);
+            object y = co.routine.Current;
+            co.waitingOn = y is WaitForSeconds w ? new WaitForSeconds(Time.time + w.seconds) : y;
         }
 
         static void ResumeCoroutines(Func<object, bool> ready)
@@ -307,23 +286,13 @@ namespace UnityEngine
             coroutines.RemoveAll(co => !co.owner);
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner, object which)
-        {
-            foreach (Coroutine co in coroutines.Where(co => co.owner == owner && (which == null || co == which || co.stack.Contains(which))).ToArray())
-            {
-                co.done = true;
-                coroutines.Remove(co);
-            }
-        }
+        internal static void StopCoroutines(MonoBehaviour owner) => coroutines.RemoveAll(co => co.owner == owner);
 
         internal static void AddInvoke(MonoBehaviour target, string method, float time, float repeat) =>
             invokes.Add(new Invocation { target = target, method = method, due = Time.time + time, repeat = repeat });
 
         internal static void CancelInvoke(MonoBehaviour target, string method) =>
             invokes.RemoveAll(v => v.target == target && (method == null || v.method == method));
-
-        internal static bool IsInvoking(MonoBehaviour target, string method) =>
-            invokes.Any(v => v.target == target && (method == null || v.method == method));
 
         internal static void DestroyLater(Object obj, float t)
         {

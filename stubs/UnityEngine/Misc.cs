@@ -1,11 +1,7 @@
-// Stand-in for Unity's small leftovers (Serialization attributes, SocialPlatforms) and the reset of the periphery's global settings.
+// Stand-in for Unity's small leftovers (the Serialization and SocialPlatforms namespaces) and the reset of the periphery's global settings.
 namespace UnityEngine.Serialization
 {
-    [System.AttributeUsage(System.AttributeTargets.Field, AllowMultiple = true)]
-    public class FormerlySerializedAsAttribute : System.Attribute
-    {
-        public FormerlySerializedAsAttribute(string oldName) { }
-    }
+    internal static class Namespace { }
 }
 
 namespace UnityEngine.SocialPlatforms

@@ -6,7 +6,6 @@ using System.Linq;
 namespace UnityEngine
 {
     public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-    public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
 
     public struct LayerMask
     {
@@ -21,7 +20,6 @@ namespace UnityEngine
         public Vector3 velocity;
         public Vector3 angularVelocity;
         public float drag;
-        public float angularDrag = 0.05f;
         public float mass = 1;
         public bool useGravity = true;
         public bool isKinematic;
@@ -40,7 +38,7 @@ namespace UnityEngine
     public class Collider : Behaviour
     {
         public bool isTrigger;
-        public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
+        public Rigidbody attachedRigidbody => gameObject.GetComponentInParent<Rigidbody>();
 
         internal virtual bool Raycast(Vector3 origin, Vector3 dir, out float distance, out Vector3 normal)
         {
@@ -124,7 +122,6 @@ namespace UnityEngine
     {
         public Vector3 point;
         public Vector3 normal;
-        public Collider thisCollider, otherCollider;
     }
 
     public class Collision
@@ -143,7 +140,6 @@ namespace UnityEngine
         public const int IgnoreRaycastLayer = 1 << 2;
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
         public static Vector3 gravity = new Vector3(0, -9.81f, 0);
-        public static bool queriesHitTriggers = true;
 
         static readonly HashSet<(Collider, Collider)> triggers = new HashSet<(Collider, Collider)>();
         static readonly Dictionary<(Collider, Collider), Collision> touching = new Dictionary<(Collider, Collider), Collision>();
@@ -156,16 +152,15 @@ namespace UnityEngine
         }
 
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity,
-            int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+            int layerMask = DefaultRaycastLayers)
         {
             hitInfo = default;
             Vector3 dir = direction.normalized;
-            bool hitTriggers = queryTriggerInteraction == QueryTriggerInteraction.Collide || queryTriggerInteraction == QueryTriggerInteraction.UseGlobal && queriesHitTriggers;
             float best = maxDistance;
             bool found = false;
             foreach (Collider c in Colliders())
             {
-                if ((layerMask & (1 << c.gameObject.layer)) == 0 || c.isTrigger && !hitTriggers)
+                if ((layerMask & (1 << c.gameObject.layer)) == 0)
                     continue;
                 if (c.Raycast(origin, dir, out float d, out Vector3 n) && d <= best)
                 {
@@ -195,10 +190,7 @@ namespace UnityEngine
                 rb.velocity += rb.pendingVelocity + (rb.useGravity ? gravity * dt : Vector3.zero);
                 rb.pendingVelocity = Vector3.zero;
                 rb.velocity *= 1 / (1 + dt * rb.drag);
-                rb.angularVelocity *= 1 / (1 + dt * rb.angularDrag);
                 rb.transform.position += rb.velocity * dt;
-                if (rb.angularVelocity != Vector3.zero)
-                    rb.transform.rotation = Quaternion.AngleAxis(rb.angularVelocity.magnitude * dt * Mathf.Rad2Deg, rb.angularVelocity) * rb.transform.rotation;
             }
 
             var nowTriggers = new HashSet<(Collider, Collider)>();
@@ -229,7 +221,7 @@ namespace UnityEngine
                     {
                         collider = b,
                         relativeVelocity = rel,
-                        contacts = new[] { new ContactPoint { point = point, thisCollider = a, otherCollider = b } }
+                        contacts = new[] { new ContactPoint { point = point } }
                     };
                     if (overlap.x > 0 && overlap.y > 0 && overlap.z > 0)
                         Separate(a, b, aMoves ? ra : null, bMoves ? rb : null, overlap, rel);
@@ -242,8 +234,8 @@ namespace UnityEngine
             triggers.Clear();
             triggers.UnionWith(nowTriggers);
 
-            foreach (var p in nowTouching)
-                Send(p.Key, touching.ContainsKey(p.Key) ? "OnCollisionStay" : "OnCollisionEnter", p.Value);
+            foreach (var p in nowTouching.Where(p => !touching.ContainsKey(p.Key)))
+                Send(p.Key, "OnCollisionEnter", p.Value);
             foreach (var p in touching.Where(p => !nowTouching.ContainsKey(p.Key) && p.Key.Item1 && p.Key.Item2).ToList())
                 Send(p.Key, "OnCollisionExit", p.Value);
             touching.Clear();
@@ -278,7 +270,7 @@ namespace UnityEngine
             {
                 collider = p.a,
                 relativeVelocity = -collision.relativeVelocity,
-                contacts = collision.contacts.Select(c => new ContactPoint { point = c.point, thisCollider = p.b, otherCollider = p.a }).ToArray()
+                contacts = collision.contacts
             };
             Deliver(p.a, message, collision ?? (object)p.b);
             Deliver(p.b, message, back ?? (object)p.a);

@@ -4,10 +4,6 @@ using System.Globalization;
 
 namespace UnityEngine
 {
-    public class Texture : Object { }
-
-    public class Texture2D : Texture { }
-
     public class Sprite : Object { }
 
     public class Material : Object
@@ -103,10 +99,7 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        readonly Dictionary<string, int> ints = new Dictionary<string, int>();
-
-        public void SetInteger(string name, int value) => ints[name] = value;
-        public int GetInteger(string name) => ints.TryGetValue(name, out int v) ? v : 0;
+        public void SetInteger(string name, int value) { }
     }
 
     public class Canvas : Behaviour

@@ -17,8 +17,6 @@ namespace UnityEngine
         public static float deltaTime => inFixedStep ? fixedDeltaTime : delta;
         public static float unscaledDeltaTime => unscaledDelta;
         public static float time { get; private set; }
-        public static float fixedTime { get; internal set; }
-        public static float unscaledTime { get; private set; }
         public static float timeSinceLevelLoad { get; internal set; }
         public static int frameCount { get; private set; }
 
@@ -26,7 +24,6 @@ namespace UnityEngine
         {
             unscaledDelta = real;
             delta = real * timeScale;
-            unscaledTime += real;
             time += delta;
             timeSinceLevelLoad += delta;
             frameCount++;
@@ -37,7 +34,7 @@ namespace UnityEngine
             delta = unscaledDelta = 0;
             timeScale = 1;
             fixedDeltaTime = 0.02f;
-            time = fixedTime = unscaledTime = timeSinceLevelLoad = 0;
+            time = timeSinceLevelLoad = 0;
             frameCount = 0;
             inFixedStep = false;
         }
@@ -61,7 +58,6 @@ namespace UnityEngine
         public static event LogCallback logMessageReceived;
         /// <summary>Set by the host: true runs the scripts as in the editor.</summary>
         public static bool isEditor;
-        public static bool isPlaying => true;
 
         internal static void Raise(string message, string stack, LogType type)
         {
@@ -83,7 +79,6 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue = "") => prefs.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
         public static bool HasKey(string key) => prefs.ContainsKey(key);
         public static void DeleteAll() => prefs.Clear();
-        public static void Save() { }
     }
 
     public static class Resources

@@ -68,7 +68,7 @@ public class PauseDialogueTests : GameTest
         Tap();
         Assert.Equal(Driving, WaveRider.state);
         p.EnablePause = true;
-        Rewired.ReInput.DisconnectController("Pad");
+        Rewired.ReInput.DisconnectController();
         Engine.Run(0.6f);
         Assert.Equal(Driving, WaveRider.state);
         Engine.Run(0.2f);

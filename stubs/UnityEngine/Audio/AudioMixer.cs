@@ -15,8 +15,4 @@ namespace UnityEngine.Audio
 
         public bool GetFloat(string name, out float value) => exposed.TryGetValue(name, out value);
     }
-
-    public class AudioMixerGroup : Object
-    {
-    }
 }

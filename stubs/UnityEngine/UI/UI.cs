@@ -1,6 +1,5 @@
 // Stand-in for Unity's UI library (UnityEngine.UI): graphics, text, images and selectable controls holding their values.
 using System.Collections.Generic;
-using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine
@@ -84,34 +83,17 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Button : Selectable
-    {
-        public class ButtonClickedEvent : UnityEvent { }
-
-        public ButtonClickedEvent onClick = new ButtonClickedEvent();
-    }
+    public class Button : Selectable { }
 
     public class Slider : Selectable
     {
-        public class SliderEvent : UnityEvent<float> { }
-
         float current;
-        float min, max = 1;
-
-        public SliderEvent onValueChanged = new SliderEvent();
+        float min;
 
         public float minValue { get { return min; } set { min = value; Set(current); } }
-        public float maxValue { get { return max; } set { max = value; Set(current); } }
         public float value { get { return current; } set { Set(value); } }
 
-        void Set(float v)
-        {
-            v = Mathf.Clamp(v, min, max);
-            if (v == current)
-                return;
-            current = v;
-            onValueChanged.Invoke(v);
-        }
+        void Set(float v) => current = Mathf.Clamp(v, min, 1);
     }
 
     public class Dropdown : Selectable { }

@@ -5,47 +5,29 @@ namespace UnityEngine.Video
     {
         public ulong frameCount;
         public double frameRate = 30;
-        public double length => frameRate > 0 ? frameCount / frameRate : 0;
     }
 
     public class VideoPlayer : Behaviour
     {
         public delegate void EventHandler(VideoPlayer source);
 
-        ulong ownFrameCount;
-        float ownFrameRate = 30;
         bool playing, startPending;
         double playTime;
 
         public VideoClip clip;
         public bool playOnAwake = true;
-        public bool isLooping;
         public long frame { get; private set; }
-        public double time => playTime;
         public bool isPlaying => playing;
 
         public event EventHandler started;
         public event EventHandler loopPointReached;
 
-        public ulong frameCount { get { return clip != null ? clip.frameCount : ownFrameCount; } set { ownFrameCount = value; } }
-        public float frameRate { get { return clip != null ? (float)clip.frameRate : ownFrameRate; } set { ownFrameRate = value; } }
-
         public void Play()
         {
-            if (playing || frameCount == 0)
+            if (playing || clip == null || clip.frameCount == 0)
                 return;
             playing = true;
             startPending = true;
-        }
-
-        public void Pause() => playing = false;
-
-        public void Stop()
-        {
-            playing = false;
-            startPending = false;
-            playTime = 0;
-            frame = 0;
         }
 
         void OnEnable()
@@ -54,7 +36,13 @@ namespace UnityEngine.Video
                 Play();
         }
 
-        void OnDisable() => Stop();
+        void OnDisable()
+        {
+            playing = false;
+            startPending = false;
+            playTime = 0;
+            frame = 0;
+        }
 
         void Update()
         {
@@ -67,18 +55,12 @@ namespace UnityEngine.Video
                 return;
             }
             playTime += Time.unscaledDeltaTime;
-            long last = (long)frameCount - 1;
-            frame = (long)(playTime * frameRate);
+            long last = (long)clip.frameCount - 1;
+            frame = (long)(playTime * clip.frameRate);
             if (frame < last)
                 return;
             frame = last;
-            if (isLooping)
-            {
-                playTime = 0;
-                frame = 0;
-            }
-            else
-                playing = false;
+            playing = false;
             loopPointReached?.Invoke(this);
         }
     }
