@@ -16,11 +16,5 @@ namespace BrunoMikoski.TextJuicer
     public abstract class VertexModifier : MonoBehaviour
     {
         public abstract void Apply(CharacterData characterData, ref UIVertex uiVertex);
-
-        public void ModifyCharacter(CharacterData characterData, UIVertex[] vertices)
-        {
-            for (int i = 0; i < vertices.Length; i++)
-                Apply(characterData, ref vertices[i]);
-        }
     }
 }
