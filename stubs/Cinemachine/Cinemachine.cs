@@ -69,7 +69,7 @@ namespace Cinemachine
 
     public struct CinemachineBlendDefinition
     {
-        public enum Style { Cut, EaseInOut, EaseIn, EaseOut, HardIn, HardOut, Linear }
+        public enum Style { Cut, EaseInOut }
 
         public Style m_Style;
     }

@@ -10,9 +10,7 @@ namespace Rewired
     public enum ControllerType
     {
         Keyboard,
-        Mouse,
-        Joystick,
-        Custom
+        Joystick
     }
 
     public interface IControllerTemplate
@@ -92,7 +90,6 @@ namespace Rewired
         public float GetAxisRaw(string actionName) => Input.GetNamedAxis(actionName);
         public bool GetButton(string actionName) => Input.GetNamedButton(actionName);
         public bool GetButtonDown(string actionName) => Input.GetNamedButtonDown(actionName);
-        public bool GetButtonUp(string actionName) => Input.GetNamedButtonUp(actionName);
 
         public sealed class ControllerHelper
         {

@@ -1,7 +1,7 @@
 // Stand-in for Unity's audio components (AudioSource, AudioClip, AudioListener, filters): plays clips as time advances.
 namespace UnityEngine
 {
-    public enum AudioRolloffMode { Logarithmic, Linear, Custom }
+    public enum AudioRolloffMode { Logarithmic, Linear }
 
     public class AudioClip : Object
     {

@@ -292,7 +292,7 @@ namespace UnityEngine
             invokes.Add(new Invocation { target = target, method = method, due = Time.time + time, repeat = repeat });
 
         internal static void CancelInvoke(MonoBehaviour target, string method) =>
-            invokes.RemoveAll(v => v.target == target && (method == null || v.method == method));
+            invokes.RemoveAll(v => v.target == target && v.method == method);
 
         internal static void DestroyLater(Object obj, float t)
         {

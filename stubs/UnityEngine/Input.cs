@@ -81,7 +81,6 @@ namespace UnityEngine
         public static Vector3 mousePosition => Device.mousePosition;
         public static string[] GetJoystickNames() => Device.JoystickNames.ToArray();
 
-        public static bool GetButton(string name) => GetNamedButton(name);
         public static bool GetButtonDown(string name) => GetNamedButtonDown(name);
         public static bool GetButtonUp(string name) => GetNamedButtonUp(name);
         public static float GetAxis(string name) => GetNamedAxis(name);

@@ -63,7 +63,6 @@ namespace UnityEngine
     {
         public float intensity = 1;
         public float range = 10;
-        public Color color = Color.white;
     }
 
     public class Camera : Behaviour
@@ -191,6 +190,5 @@ namespace UnityEngine
     public struct UIVertex
     {
         public Vector3 position;
-        public Color32 color;
     }
 }

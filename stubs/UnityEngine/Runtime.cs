@@ -40,13 +40,12 @@ namespace UnityEngine
         }
     }
 
-    public enum LogType { Error, Assert, Warning, Log, Exception }
+    public enum LogType { Error, Warning, Log, Exception }
 
     public static class Debug
     {
         static void Send(object message, string stack, LogType type) => Application.Raise(message?.ToString() ?? "Null", stack, type);
         public static void Log(object message) => Send(message, "", LogType.Log);
-        public static void Log(object message, Object context) => Log(message);
         public static void LogWarning(object message) => Send(message, "", LogType.Warning);
         public static void LogError(object message) => Send(message, "", LogType.Error);
         public static void LogException(Exception e) => Send(e.GetType().Name + ": " + e.Message, e.StackTrace, LogType.Exception);
