@@ -11,8 +11,7 @@ public class BoostDetector : MonoBehaviour
     bool triggeredBoost = false, triggeredTrap = false;
     private void OnTriggerEnter(Collider other)
     {
-        // Assumes the collider has a parent; a root-level collider would throw here.
-        if(other.transform.parent.CompareTag("Player"))
+        if(other.transform.parent != null && other.transform.parent.CompareTag("Player"))
         {
             ControlVehicle cv = other.transform.parent.GetComponent<ControlVehicle>();
             // The boost event fires once per detector, since triggeredBoost is never reset.

@@ -18,6 +18,10 @@ public class Cheats : MonoBehaviour {
         SceneManager.sceneLoaded += UpdateUiScenes;
     }
 
+    void OnDestroy() {
+        SceneManager.sceneLoaded -= UpdateUiScenes;
+    }
+
     private void UpdateUiScenes(Scene s, LoadSceneMode loadMode) {
     }
 

@@ -46,7 +46,11 @@ public class UIControllerInput : MonoBehaviour
         Player player = Rewired.ReInput.players.GetPlayer(0);
 
         //buttonnames
-        this.GetComponent<Text>().text = player.controllers.maps.GetFirstElementMapWithAction(action, false).elementIdentifierName;
+        Text txt = this.GetComponent<Text>();
+        if (txt != null)
+        {
+            txt.text = player.controllers.maps.GetFirstElementMapWithAction(action, false).elementIdentifierName;
+        }
 
 
         //sprite controller

@@ -18,10 +18,10 @@ public class EmissiveReduce : MonoBehaviour
     private void Update()
     {
         Color c = m.GetColor("_EmissionColor");
-        // Drops by 5 per second per channel, so intensity 3 fades in 0.6 s.
-        c.r -= 5 * Time.deltaTime;
-        c.g -= 5 * Time.deltaTime;
-        c.b -= 5 * Time.deltaTime;
+        // Drops by 5 per second per channel down to 0, so intensity 3 fades in 0.6 s.
+        c.r = Mathf.Max(c.r - 5 * Time.deltaTime, 0);
+        c.g = Mathf.Max(c.g - 5 * Time.deltaTime, 0);
+        c.b = Mathf.Max(c.b - 5 * Time.deltaTime, 0);
         m.SetColor("_EmissionColor", c);
     }
 }

@@ -11,7 +11,7 @@ public class FlickerMatOnColl : MonoBehaviour
     void Start()
     {
         m = GetComponent<MeshRenderer>().material;
-        initcolor = m.color;
+        initcolor = m.GetColor("_EmissionColor");
     }
 
     /// <summary>

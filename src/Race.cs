@@ -258,7 +258,7 @@ public class Race : MonoBehaviour
 
         //Unlock the car
         if (unlocksThis != null)
-            unlocksThis.SetActive(false);
+            unlocksThis.SetActive(true);
 
         //Unity Event
         OnRaceFinish.Invoke();

@@ -27,7 +27,7 @@ public class Racer : MonoBehaviour
     void Start()
     {
         respawnPosition = transform.parent.position;
-        respawnRotation = transform.rotation;
+        respawnRotation = transform.localRotation;
         respawnParentRotation = transform.parent.rotation;
 
         if (instance == null)

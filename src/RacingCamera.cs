@@ -99,9 +99,7 @@ public class RacingCamera : MonoBehaviour {
         racingFov = 50;
         Vector3 newpos = player.transform.GetChild(0).transform.position;
 
-        // The *= writes 200 times the forward vector back into transform.forward, which rotates
-        // the player child as a side effect.
-        newpos += (player.transform.GetChild(0).transform.forward *= 200f);
+        newpos += player.transform.GetChild(0).transform.forward * 200f;
         //Do a dong shot >:D
         cinemachineVirtualCam.transform.position = newpos;
         cinemachineVirtualCam.transform.position += cinemachineVirtualCam.transform.up * UnityEngine.Random.Range(10f, 20f);

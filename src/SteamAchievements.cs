@@ -90,6 +90,19 @@ public class SteamAchievements : MonoBehaviour
         RaceCheckpoint.OnStartRace += OnStartRace_UnlockAchievement;
     }
 
+    private void OnDestroy()
+    {
+        Race.OnFinishRace -= OnFinishRace_UnlockAchievement;
+        Race.OnPlayerDeath -= OnPlayerDeath_UnlockAchievement;
+        TimesManager.OnRecordBreak -= UnlockAchievement;
+        ControlVehicle.OnTrafficCrash -= OnTrafficCrash_UnlockAchievement;
+        ControlVehicle.OnWaterFall -= OnWaterFall_UnlockAchievement;
+        ControlVehicle.OnShortcutTake -= UnlockAchievement;
+        OnFinishGame -= OnFinishGame_UnlockAchievement;
+        Arch.OnEnteredBall -= UnlockAchievement;
+        RaceCheckpoint.OnStartRace -= OnStartRace_UnlockAchievement;
+    }
+
     #endregion
 
     #region OnEvents

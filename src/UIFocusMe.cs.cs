@@ -14,8 +14,8 @@ public class UIFocusMe : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Only reselects the Button when it already holds the selection.
-        if (EventSystem.current.currentSelectedGameObject == gameObject)
+        // Reselects the Button whenever nothing holds the selection.
+        if (EventSystem.current.currentSelectedGameObject == null)
         {
             GetComponent<Button>().Select();
         }

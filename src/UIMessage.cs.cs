@@ -106,9 +106,11 @@ public class UIMessage : MonoBehaviour
 
     void RemoveMessage()
     {
-        DOTween.defaultTimeScaleIndependent = false;
         title.DOColor(Color.clear, 0.75f);
         subtitle.DOColor(Color.clear, 0.75f);
+        picture.DOColor(Color.clear, 0.75f);
+        background.DOColor(Color.clear, 0.75f);
+        DOTween.defaultTimeScaleIndependent = false;
         OnMessageDismiss.Invoke();
     }
 

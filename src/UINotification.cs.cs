@@ -23,8 +23,8 @@ public class UINotification : MonoBehaviour {
 
 		t.text = text;
         tbg.text = text;
-        // Earlier pending clears are not cancelled, so after a repeat call the text can clear
-        // sooner than 5s.
+        // Drops an earlier pending clear so each notice stays its full 5s.
+        CancelInvoke("ResetText");
         Invoke("ResetText", 5);
     }
 

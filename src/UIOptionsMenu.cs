@@ -107,7 +107,7 @@ public class UIOptionsMenu : MonoBehaviour
 		
 		int i = 0;
 		// Flips the stored flag between 0 and 1 and shows the matching "aa0"/"aa1" label.
-		if(PlayerPrefs.GetInt("ANTIALIASING", 0) == 0)
+		if(PlayerPrefs.GetInt("ANTIALIASING", 1) == 0)
 		{	PlayerPrefs.SetInt("ANTIALIASING", 1); i = 1; }
 		else
 		{	PlayerPrefs.SetInt("ANTIALIASING", 0); }

@@ -30,6 +30,11 @@ public class UIPauseButton : MonoBehaviour
 		ReInput.ControllerDisconnectedEvent += ControllerDisconnected;
 	}
 
+	void OnDestroy()
+	{
+		ReInput.ControllerDisconnectedEvent -= ControllerDisconnected;
+	}
+
 	void OnEnable()
 	{
 		// The overlay callback is registered only when Steam has initialised.

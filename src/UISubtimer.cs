@@ -19,7 +19,7 @@ public class UISubtimer : MonoBehaviour
 		TimesManager.SubtimerBegan += AttachSubtimer;
 	}
 	
-	void OnDisable()
+	void OnDestroy()
 	{
 		TimesManager.SubtimerBegan -= AttachSubtimer;
 		TimesManager.SubtimerCreated -= AttachSubtimer;

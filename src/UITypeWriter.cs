@@ -44,6 +44,7 @@ public class UITypeWriter : MonoBehaviour
 
 	public void StartTyping()
 	{
+		CancelInvoke("TypeLetter");
 		if(animate == true)
 		{	rt.DOAnchorPosY(initialPosition.y, 0.75f); }
 		textindex = 0;

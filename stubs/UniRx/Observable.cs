@@ -27,6 +27,7 @@ namespace UniRx
         public static IObservable<R> Select<T, R>(this IObservable<T> source, Func<T, R> selector) => Rx.Select(source, selector);
         public static IObservable<R> SelectMany<T, R>(this IObservable<T> source, Func<T, IObservable<R>> selector) => Rx.SelectMany(source, selector);
         public static IObservable<T> Do<T>(this IObservable<T> source, Action<T> onNext) => Rx.Do(source, onNext);
+        public static IObservable<T> Take<T>(this IObservable<T> source, int count) => Rx.Take(source, count);
         public static IObservable<T> Merge<T>(this IObservable<T> first, params IObservable<T>[] others) => Rx.Merge(first, Rx.Merge(others));
 
         public static IObservable<long> Interval(TimeSpan period) => Rx.Interval(period, GameLoop.Scheduler);
@@ -114,6 +115,15 @@ namespace UniRx
         public static IDisposable SubscribeToText(this IObservable<string> source, Text text)
         {
             return source.Subscribe(s => text.text = s);
+        }
+    }
+
+    public static class DisposableExtensions
+    {
+        public static T AddTo<T>(this T disposable, Component component) where T : IDisposable
+        {
+            ObservableDestroyTrigger.On(component.gameObject).onDestroy += disposable.Dispose;
+            return disposable;
         }
     }
 

@@ -1,4 +1,3 @@
-using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -19,10 +18,6 @@ public abstract class GameTest
         RaceManager.carDamaged = false;
         Steamworks.SteamUserStats.Reset();
         ((System.Collections.IDictionary)typeof(TimesManager).GetField("subtimers", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
-        // Static events drop the handlers of objects destroyed with the last scene (SteamAchievements never unsubscribes).
-        foreach (var f in typeof(Race).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters).SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.NonPublic)))
-            if (f.GetValue(null) is System.Delegate d)
-                f.SetValue(null, System.Delegate.Combine(d.GetInvocationList().Where(h => !(h.Target is Object o) || o != null).ToArray()));
     }
 
     protected static void Hold(KeyCode key, float seconds)

@@ -41,7 +41,7 @@ public class HudCameraTests : GameTest
         Assert.Equal(s.vehicle.GetSpd().ToString("000"), m.textval.text);
         Assert.True(I(m).fillAmount > 0.8f);
         Assert.Equal(s.vehicle.boosttank / 5, b.fillAmount, 0.05f);
-        Engine.Run(5.1f);
+        Engine.Run(6.2f);
         Assert.Equal("", s.notification.text);
     }
 

@@ -55,7 +55,6 @@ public class MenuOptionsTests : GameTest
         Assert.Equal((4, 4, "4x"), (QualitySettings.antiAliasing, PlayerPrefs.GetInt("AA"), m.antialiasingValue.text));
         Assert.Equal((false, true, m.aaO), (m.aaS.activeSelf, m.aaV.activeSelf, EventSystem.current.currentSelectedGameObject));
         m.ToggleAntialiasingSelector();
-        m.ToggleAntialiasingSelector();
         Assert.Equal(("Off", 0), (m.antialiasingValue.text, PlayerPrefs.GetInt("ANTIALIASING", 9)));
 
         ReflectionProbe probe = Make<ReflectionProbe>();

@@ -81,7 +81,8 @@ namespace Code.Ending
                 .Do(textBox => textBox.DOFillAmount(0.0f, 1.0f))
                 .Do(_ => AddRoleIndex())
                 .Do(_ => ShuffleTextBoxCurrentToLast())
-                .Subscribe();
+                .Subscribe()
+                .AddTo(this);
         }
 
         private Role GetLocalizedRole(Role role)

@@ -32,7 +32,8 @@ namespace Minigame.Scripts
                     Observable.EveryUpdate(),
                     ObserveMoveRight(),
                     ObserveMoveLeft())
-                      .Subscribe();
+                      .Subscribe()
+                      .AddTo(this);
         }
 
         private IObservable<long> ObserveMoveRight()

@@ -23,7 +23,8 @@ namespace Minigame.Scripts
 			{
 				return GetRandomPosition();
 			}
-			).Subscribe(Create);
+			).Subscribe(Create)
+			.AddTo(this);
 		}
 
 		private void Create(Transform road)

@@ -44,6 +44,7 @@ namespace Minigame.Scripts
 
 			instance.glitchEffectAnim = instance.glitchEffect
 				.UpdateAsObservable()
+				.Take(1)
 				.Do(_ => instance.glitchEffect.enabled = true)
 				.Do(_ => instance.glitchEffect.SettingsInterferences.Density = UnityEngine.Random.Range(10, 20))
 				.Delay(TimeSpan.FromSeconds(0.5f))

@@ -62,7 +62,8 @@ namespace Minigame.Scripts
 				.Do(_ => PlayerPrefs.SetInt(MINIGAME_HIGHSCORE_DATA_KEY, highScore))
 				.Do(_ => UpdateHighScoreText()))
 				.Select(_ => $"{score:0000}")
-				.SubscribeToText(scoreText);
+				.SubscribeToText(scoreText)
+				.AddTo(this);
 		}
 
 		private void UpdateHighScoreText()
