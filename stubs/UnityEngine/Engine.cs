@@ -38,9 +38,9 @@ namespace UnityEngine
 
         public static void Reset()
         {
-            foreach (GameObject g in objects.ToArray())
-                DestroyNow(g);
-            objects.Clear();
+            while (objects.Count > 0)
+                foreach (GameObject g in objects.ToArray())
+                    DestroyNow(g);
             coroutines.Clear();
             invokes.Clear();
             doomed.Clear();
@@ -364,6 +364,8 @@ namespace UnityEngine
 
         internal static T Clone<T>(T original, Vector3? position, Quaternion? rotation, Transform parent) where T : Object
         {
+            if (!original)
+                throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject source = original is Component oc ? oc.go : original as GameObject;
             if (source == null)
                 return (T)Activator.CreateInstance(original.GetType());

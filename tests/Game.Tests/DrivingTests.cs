@@ -123,7 +123,11 @@ public class DrivingTests : GameTest
     public void AnImpactCostsFivePercentOfItsSpeedAndKillsOnlyBelowZero()
     {
         RaceScene scene = RaceScene.Build();
+        var sign = RaceScene.Box("Sign", new Vector3(9, 0.5f, 60), Vector3.one).AddComponent<MeshRenderer>();
+        sign.sharedMaterial = new Material { color = Color.red };
+        sign.gameObject.AddComponent<FlickerMatOnColl>();
         Engine.Step(5);
+        Assert.Equal(Color.clear, sign.material.GetColor("_EmissionColor"));
         scene.player.transform.position = new Vector3(0, 0.5f, 20);
         Crate(40, 1000, "NoDamage");
         Engine.Step(3);
@@ -142,6 +146,7 @@ public class DrivingTests : GameTest
     public void InstaDeathRespawnsInFreeRoamWithAWaterFallAndKillsThroughTheRace()
     {
         RaceScene scene = RaceScene.Build("HW4");
+        scene.player.transform.rotation = Quaternion.Euler(0, 90, 0);
         Engine.Step(5);
         List<string> falls = new List<string>();
         ControlVehicle.OnWaterFall += falls.Add;
@@ -151,7 +156,9 @@ public class DrivingTests : GameTest
         ControlVehicle.OnWaterFall -= falls.Add;
         Assert.Contains("HW4", falls);
         Assert.Equal(0, scene.player.transform.position.x, 0);
+        Assert.Equal(Quaternion.identity, scene.racer.transform.localRotation);
 
+        scene.player.transform.rotation = Quaternion.identity;
         Hold(KeyCode.W, 3);
         Assert.True(scene.race.activeSelf);
         Crate(scene.player.transform.position.z + 4, 0, "InstaDeath");

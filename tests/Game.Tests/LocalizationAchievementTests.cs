@@ -163,6 +163,8 @@ public class LocalizationAchievementTests : GameTest
     public void HazardsAndChoicesUnlockWhereTheirRulesHold()
     {
         Steam();
+        Object.Destroy(SteamManager.Instance.gameObject);
+        Steam();
         PlayerPrefs.SetInt("ACH_TrafficCrashAmount", 48);
         void Crash()
         {

@@ -229,5 +229,8 @@ public class MenuOptionsTests : GameTest
         Hold(KeyCode.Q, 0.5f);
         Hold(KeyCode.Return, 0.1f);
         Assert.Equal((2, b.gameObject), (pressed, EventSystem.current.currentSelectedGameObject));
+        EventSystem.current.SetSelectedGameObject(null);
+        Engine.Step();
+        Assert.Same(b.gameObject, EventSystem.current.currentSelectedGameObject);
     }
 }

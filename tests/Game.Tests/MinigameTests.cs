@@ -47,20 +47,23 @@ public class MinigameTests : GameTest
         });
     }
 
+    Text score, high;
+
+    void Hud() => Engine.Load("Minigame", () =>
+    {
+        GameObject g = new GameObject("UI");
+        g.AddComponent<AudioSource>();
+        UI ui = g.AddComponent<UI>();
+        ui.win = Clip("win");
+        ui.lose = Clip("lose");
+        Set(ui, "scoreText", score = new GameObject("Score").AddComponent<Text>(), "highScoreText", high = new GameObject("High").AddComponent<Text>());
+    });
+
     [Fact]
     public void PassedCarsScoreAndACrashResetsTheScoreAndGlitches()
     {
-        Text score = null, high = null;
         Build(300, 5);
-        Engine.Load("Minigame", () =>
-        {
-            GameObject g = new GameObject("UI");
-            g.AddComponent<AudioSource>();
-            UI ui = g.AddComponent<UI>();
-            ui.win = Clip("win");
-            ui.lose = Clip("lose");
-            Set(ui, "scoreText", score = new GameObject("Score").AddComponent<Text>(), "highScoreText", high = new GameObject("High").AddComponent<Text>());
-        });
+        Hud();
         Hold(KeyCode.D, 0.2f);
         Engine.Run(2.3f);
         Assert.True(glitch.enabled);
@@ -74,6 +77,23 @@ public class MinigameTests : GameTest
         Hold(KeyCode.D, 0.2f);
         Engine.Run(1.2f);
         Assert.Equal(("0000", "0002"), (score.text, high.text));
+    }
+
+    [Fact]
+    public void AReloadDropsTheOldScenesStreams()
+    {
+        Build(300, 100);
+        Hud();
+        Engine.Step();
+        (AudioSource oldSound, Text oldScore) = (carSound, score);
+        Engine.SceneFiller = n => Build(300, 100);
+        UnityEngine.SceneManagement.SceneManager.LoadScene("Minigame");
+        int errors = 0;
+        Application.logMessageReceived += (m, st, t) => errors += t == LogType.Exception ? 1 : 0;
+        Hold(KeyCode.D, 0.2f);
+        Engine.Run(2);
+        MinigameAdapter.onScored.OnNext(1);
+        Assert.Equal((0, 0, 1, "", 1), (errors, oldSound.oneShotCount, carSound.oneShotCount, oldScore.text, roads[0].childCount));
     }
 
     [Fact]
@@ -123,6 +143,9 @@ public class MinigameTests : GameTest
         Assert.True(glitch.enabled);
         Engine.Run(0.2f);
         Assert.False(glitch.enabled);
+        glitch.SettingsInterferences.Density = 0;
+        Engine.Run(1);
+        Assert.Equal(0, glitch.SettingsInterferences.Density);
     }
 
     [Fact]

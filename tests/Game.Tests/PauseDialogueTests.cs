@@ -121,6 +121,7 @@ public class PauseDialogueTests : GameTest
         Assert.Equal(Color.white, m.title.color);
         Engine.Run(40 * 0.13f);
         Assert.Equal(Color.clear, m.title.color);
+        Assert.Equal(Color.clear, m.background.color);
     }
 
     [Fact]
@@ -143,6 +144,12 @@ public class PauseDialogueTests : GameTest
         Tap(KeyCode.Return);
         Tap(KeyCode.Return);
         Assert.True(dismissed == 3 && pressed == 1);
+        Engine.Run(1);
+        Time.timeScale = 0;
+        m.CreateMessage("D", "0123456789");
+        Tap(KeyCode.Return);
+        Engine.Run(1);
+        Assert.Equal(Color.clear, m.subtitle.color);
     }
 
     [Fact]
@@ -173,6 +180,9 @@ public class PauseDialogueTests : GameTest
         Engine.Step(2);
         w.StartTypingLocalizedText("hint_tutorial");
         v.ReachOutIntoTheVoid("Hi. Ride on, rider. Yo");
+        Engine.Run(0.35f);
+        Assert.Equal("Lea", t.text);
+        w.StartTypingLocalizedText("hint_tutorial");
         Engine.Run(0.35f);
         Assert.Equal("Lea", t.text);
         var heard = new HashSet<AudioClip>();
@@ -219,22 +229,22 @@ public class PauseDialogueTests : GameTest
     {
         var pad = new Sprite();
         Device.JoystickNames.Add("");
-        Text Key()
+        T Key<T>() where T : Component
         {
-            var k = UI<Text>("Key");
-            k.gameObject.AddComponent<Image>();
+            var k = UI<T>("Key");
             var ci = k.gameObject.AddComponent<UIControllerInput>();
             ci.action = "Pause";
             ci.spriteForJoystickUsers = pad;
             Engine.Step(1);
             return k;
         }
-        Text keys = Key();
+        Text keys = Key<Text>();
+        Image keyboard = Key<Image>();
         Device.JoystickNames[0] = "Pad";
-        Text pads = Key();
+        Image pads = Key<Image>();
         Assert.Equal("Escape", keys.text);
-        Assert.Null(keys.GetComponent<Image>().sprite);
-        Assert.Same(pad, pads.GetComponent<Image>().sprite);
+        Assert.Null(keyboard.sprite);
+        Assert.Same(pad, pads.sprite);
     }
 
     [Fact]

@@ -29,6 +29,8 @@ public class RaceTests : GameTest
         Race.OnFinishRace += (scene, hardcore) => finished.Add(scene);
         var records = new List<SteamAchievements.Achievement>();
         TimesManager.OnRecordBreak += records.Add;
+        GameObject car = race.unlocksThis = new GameObject("Car");
+        car.SetActive(false);
         Device.Press(KeyCode.W);
         for (int i = 0; i < 1200 && WaveRider.state == Driving; i++)
             Engine.Step();
@@ -39,6 +41,7 @@ public class RaceTests : GameTest
         Assert.Equal(TimesManager.ins.currentTime, PlayerPrefs.GetFloat("besttime_HW1"));
         Assert.InRange(TimesManager.ins.currentTime, 2, 10);
         Assert.Empty(records);
+        Assert.True(car.activeSelf);
         Assert.False(s.race.activeSelf);
         Assert.Null(RaceManager.currentRace);
     }
