@@ -277,7 +277,7 @@ public class ControlVehicle : MonoBehaviour
         // The tank is clamped once per tick after every source has added to it (steering waves,
         // checkpoints, thrust refill), so it can briefly exceed 5 within a tick but is never
         // stored above 5 or below 0.
-        boosttank = Mathf.Clamp(boosttank, 0, 5);
+        boosttank = Mathf.Clamp(boosttank, 0, maxBoostTank);
 
         if (!isThrusting)
         {
@@ -386,8 +386,8 @@ public class ControlVehicle : MonoBehaviour
         {
             // Sideways velocity change is capped at ±5 per tick. At turnForce 75 and trackVel 0.1
             // it gives 0.75.
-            float asda = Mathf.Clamp(turnForce * 0.1f * trackVel, -5, 5);
-            r.AddForce(vehiChild.right * asda, ForceMode.VelocityChange );
+            float sidewaysChange = Mathf.Clamp(turnForce * 0.1f * trackVel, -5, 5);
+            r.AddForce(vehiChild.right * sidewaysChange, ForceMode.VelocityChange );
         }
 
 
@@ -523,7 +523,7 @@ public class ControlVehicle : MonoBehaviour
             other.transform.parent.GetComponent<PickupBoost>().PickUp();
             // A pickup refills the tank and grants 10 seconds of +50 max thrust through
             // ReportActualMaxThrust.
-            boosttank = 5; //Full boost
+            boosttank = maxBoostTank; //Full boost
             boostExtensionTime = 10;
 
             WaveRider.MakeSound(transform, "snd_grabitem", 1);
@@ -569,36 +569,36 @@ public class ControlVehicle : MonoBehaviour
             KillMyself();
         }
 
-        RaycastHit ryy;
+        RaycastHit forwardHit;
         // The forward hit distance sets how hard the wall pushes the nose away: nothing within 25
         // gives a divisor of 100; otherwise the distance is clamped to 10–30, so closer walls turn
         // the vehicle up to three times harder.
-        Physics.Raycast(transform.position, vehiChild.transform.forward, out ryy, 25);
+        Physics.Raycast(transform.position, vehiChild.forward, out forwardHit, 25);
 
-        RaycastHit t;
+        RaycastHit sideHit;
         float spdFactor = r.velocity.magnitude * 0.02f;
         // Runs with i = -1 then 1, casting left then right; the sign of i also sets which way the
         // nose is turned.
         for (int i = -1; i < 2; i += 2)
         {
-            if (Physics.Raycast(transform.position, vehiChild.transform.right * i, out t, 6, scrapableLayerMask))
+            if (Physics.Raycast(transform.position, vehiChild.right * i, out sideHit, 6, scrapableLayerMask))
             {
                 // Thrust loss grows with thrust: at half of maxThrust it is acceleration per
                 // second, at full maxThrust twice that.
                 thrust -= acceleration * (thrust / (maxThrust / 2)) * Time.deltaTime;
                
-                float aee;
-                if (ryy.collider == null)
+                float wallDistance;
+                if (forwardHit.collider == null)
                 {
-                    aee = 100;
+                    wallDistance = 100;
                 }
                 else
                 {
-                    aee = Mathf.Clamp(ryy.distance, 10, 30);
+                    wallDistance = Mathf.Clamp(forwardHit.distance, 10, 30);
                 }
-                vehiChild.transform.Rotate(new Vector3(0, ((-200 / aee) * Time.deltaTime * i) * spdFactor, 0));
+                vehiChild.Rotate(new Vector3(0, ((-200 / wallDistance) * Time.deltaTime * i) * spdFactor, 0));
 
-                MySparkParticle.transform.position = t.point;
+                MySparkParticle.transform.position = sideHit.point;
                 MySparkParticle.transform.forward = vehiChild.forward;
                 MySparkParticle.Emit(Mathf.FloorToInt(thrust * 0.15f));
 
@@ -650,21 +650,19 @@ public class ControlVehicle : MonoBehaviour
         float vehicleRayHeight = 2.5f;
         float vehicleRayExtend = 5;
 
-        float speedCalc = r.velocity.sqrMagnitude / 10000;
         // The two look-ahead rays start 5 units ahead of the graphic and 2.5 above, so the surface
         // normal ahead is averaged in before the vehicle reaches a slope.
         Vector3 rayTransform = transform.position + (vehiGraphic.forward * vehicleRayExtend + (transform.up * vehicleRayHeight));
-        RaycastHit tr3asd; //Vehicle child detection raycast
+        RaycastHit nearAheadHit; //Vehicle child detection raycast
         RaycastHit hit;
-        bool alive1 = Physics.Raycast(rayTransform, -transform.up, out tr3asd, 10, layerMask);
-        RaycastHit hit3;
-        bool alive3 = Physics.Raycast(rayTransform, -transform.up, out hit3, 20, layerMask);
-        Vector3 lastUP = transform.up;
+        bool nearAheadFound = Physics.Raycast(rayTransform, -transform.up, out nearAheadHit, 10, layerMask);
+        RaycastHit farAheadHit;
+        Physics.Raycast(rayTransform, -transform.up, out farAheadHit, 20, layerMask);
        if (Physics.Raycast(transform.position, -transform.up, out hit, groundRaycastMaxDistance, layerMask)) //We are grounded
         {
             //What are we riding
 
-            vehiChild.transform.localPosition = new Vector3(0, 0, 0);
+            vehiChild.localPosition = Vector3.zero;
             if (hit.collider.CompareTag("InstaDeath"))
             {
                 Explode();
@@ -705,17 +703,15 @@ public class ControlVehicle : MonoBehaviour
 
                 // Rays that missed give a zero normal, which pulls the average toward the single
                 // ray that hit; the three normals are not weighted by distance.
-                Vector3 targetUp = (hit.normal + hit3.normal + tr3asd.normal) / 3;
-                r.angularVelocity = new Vector3(0, 0, 0);
-
-                Quaternion dd = Quaternion.LookRotation(vehiChild.TransformDirection(Vector3.forward), targetUp);
+                Vector3 targetUp = (hit.normal + farAheadHit.normal + nearAheadHit.normal) / 3;
+                r.angularVelocity = Vector3.zero;
 
                 float hoverAddition = GetSpd() / 100;
-                if (alive1)
+                if (nearAheadFound)
                 {
                     // The nearer the surface ahead, the larger the lift, capped at 3; a hit at 0.5
                     // units adds 2.
-                    hoverAddition += Mathf.Clamp((1 / tr3asd.distance), 0, 3);
+                    hoverAddition += Mathf.Clamp((1 / nearAheadHit.distance), 0, 3);
                 }
                 float lengthAddition = hoverAddition * 0.5f;
 
@@ -724,20 +720,14 @@ public class ControlVehicle : MonoBehaviour
                 // seams between track pieces.
                 transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.FromToRotation(transform.up, targetUp) * transform.rotation, 0.2f);
 
-                RaycastHit hit2;
-                Physics.Raycast(vehiGraphic.position, -transform.up, out hit2, groundRaycastMaxDistance, layerMask);
-                float distance = hit2.distance;
-
-                float distance2 = hoverHeight;
-
-
-                float gettingMinimum = hit2.distance - hoverHeight;
+                RaycastHit graphicHit;
+                Physics.Raycast(vehiGraphic.position, -transform.up, out graphicHit, groundRaycastMaxDistance, layerMask);
 
                 // The position is snapped to the hit point plus hover height every grounded tick,
                 // so vertical physics velocity has no effect while grounded.
                 transform.position = hit.point + transform.up * (hoverHeight + lengthAddition);
 
-                vehiChildDistance = hit2.distance;
+                vehiChildDistance = graphicHit.distance;
                 appliedGravity = 0;
             }
 
@@ -880,7 +870,7 @@ public class ControlVehicle : MonoBehaviour
 
         if (r.velocity.magnitude < 0.01f)
         {
-            r.velocity = new Vector3(0, 0, 0);
+            r.velocity = Vector3.zero;
         }
 
         if (thrust <= 0)
@@ -914,7 +904,6 @@ public class ControlVehicle : MonoBehaviour
         Time.fixedDeltaTime = 0.02f * Time.timeScale;
         WaveRider.gameSpeed = 0.5f;
         boosttank -= 3 * Time.deltaTime;
-        isSlowingTime = true;
         isSlowingTime = true;
     }
 
@@ -1027,12 +1016,12 @@ public class ControlVehicle : MonoBehaviour
     {
         // A scene with a "Race" object kills the player through the race, and only during the Driving
         // state; otherwise the racer respawns itself.
-        GameObject a = GameObject.Find("Race");
-        if (a != null)
+        GameObject race = GameObject.Find("Race");
+        if (race != null)
         {
             if (WaveRider.state == WaveRider.GameState.Driving)
             {
-                a.GetComponent<Race>().KillPlayer();
+                race.GetComponent<Race>().KillPlayer();
             }
         }
         else //Free race
@@ -1063,7 +1052,7 @@ public class ControlVehicle : MonoBehaviour
     {
         // Leaves the vehicle at half health with a full tank.
         health = spawnHealth / 2;
-        boosttank = 5;
+        boosttank = maxBoostTank;
     }
 
     AudioSource healsoundplayer;
@@ -1074,13 +1063,13 @@ public class ControlVehicle : MonoBehaviour
     AudioSource GenerateAudioPlayer(string name, AudioClip clip, float initVolume, bool looping, bool playOnStart, float pitch = 1)
     {
         AudioSource toReturn;
-        GameObject aa = Instantiate(Resources.Load<GameObject>("sfxPlaceholder"), transform.position, Quaternion.identity);
-        aa.name = name;
-        aa.transform.parent = this.transform;
-        aa.GetComponent<AudioSource>().maxDistance = 300;
-        aa.GetComponent<AudioSource>().rolloffMode =  AudioRolloffMode.Linear;
-        aa.GetComponent<AudioSource>().spread = 125;
-        toReturn = aa.GetComponent<AudioSource>();
+        GameObject sfxObject = Instantiate(Resources.Load<GameObject>("sfxPlaceholder"), transform.position, Quaternion.identity);
+        sfxObject.name = name;
+        sfxObject.transform.parent = this.transform;
+        sfxObject.GetComponent<AudioSource>().maxDistance = 300;
+        sfxObject.GetComponent<AudioSource>().rolloffMode =  AudioRolloffMode.Linear;
+        sfxObject.GetComponent<AudioSource>().spread = 125;
+        toReturn = sfxObject.GetComponent<AudioSource>();
         toReturn.clip = clip;
         toReturn.loop = looping;
         toReturn.pitch = pitch;
