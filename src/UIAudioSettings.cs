@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.Audio;
+using UnityEngine.Serialization;
 using UnityEngine.UI;
 
 public class UIAudioSettings : MonoBehaviour
@@ -8,7 +9,8 @@ public class UIAudioSettings : MonoBehaviour
     public string group;
     
     public Slider sliderMaster;
-    public Slider sliderSliderSliderSliderSliderSliderSliderSlider;
+    [FormerlySerializedAs("sliderSliderSliderSliderSliderSliderSliderSlider")]
+    public Slider sliderSound;
     public Slider sliderMusic;
 
     void Start()
@@ -20,14 +22,14 @@ public class UIAudioSettings : MonoBehaviour
         mixer.GetFloat("V_MUSIC", out float music);
         Debug.Log(master);
         sliderMaster.value = master;
-        sliderSliderSliderSliderSliderSliderSliderSlider.value = sound;
+        sliderSound.value = sound;
         sliderMusic.value = music;
     }
 
     public void SaveSettings()
     {
         PlayerPrefs.SetFloat("V_MASTER", sliderMaster.value);
-        PlayerPrefs.SetFloat("V_SOUND", sliderSliderSliderSliderSliderSliderSliderSlider.value);
+        PlayerPrefs.SetFloat("V_SOUND", sliderSound.value);
         PlayerPrefs.SetFloat("V_MUSIC", sliderMusic.value);
     }
 

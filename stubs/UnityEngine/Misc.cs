@@ -1,7 +1,11 @@
-// Stand-in for Unity's small leftovers (the Serialization and SocialPlatforms namespaces) and the reset of the periphery's global settings.
+// Stand-in for Unity's small leftovers (FormerlySerializedAs, the SocialPlatforms namespace) and the reset of the periphery's global settings.
 namespace UnityEngine.Serialization
 {
-    internal static class Namespace { }
+    [System.AttributeUsage(System.AttributeTargets.Field)]
+    public class FormerlySerializedAsAttribute : System.Attribute
+    {
+        public FormerlySerializedAsAttribute(string oldName) { }
+    }
 }
 
 namespace UnityEngine.SocialPlatforms

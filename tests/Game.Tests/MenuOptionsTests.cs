@@ -87,7 +87,7 @@ public class MenuOptionsTests : GameTest
             x.minValue = -80;
         UIAudioSettings a = Make<UIAudioSettings>();
         a.mixer = mixer;
-        (a.sliderMaster, a.sliderSliderSliderSliderSliderSliderSliderSlider, a.sliderMusic) = (sl[0], sl[1], sl[2]);
+        (a.sliderMaster, a.sliderSound, a.sliderMusic) = (sl[0], sl[1], sl[2]);
         UISlider s = Make<UISlider>();
         s.sliderAffected = sl[2];
         Engine.Step();
