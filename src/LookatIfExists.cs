@@ -20,12 +20,12 @@ public class LookatIfExists : MonoBehaviour
     {
         // Searched every frame; the marker is hidden, then shown and turned only while an active
         // "objective" exists.
-        GameObject obj = GameObject.FindGameObjectWithTag("objective");
+        GameObject objective = GameObject.FindGameObjectWithTag("objective");
         mr.enabled = false;
 
-        if (obj != null && obj.activeInHierarchy)
+        if (objective != null && objective.activeInHierarchy)
         {
-            transform.DOLookAt(obj.transform.position, 0.25f);
+            transform.DOLookAt(objective.transform.position, 0.25f);
             mr.enabled = true;
         }
     }

@@ -107,19 +107,19 @@ public class Race : MonoBehaviour
         if (WaveRider.state != WaveRider.GameState.Driving)
             return false;
 
-        Racer obj = racerobj.GetComponent<Racer>();
+        Racer racer = racerobj.GetComponent<Racer>();
         RaceCheckpoint rc = checkpoint.GetComponent<RaceCheckpoint>();
-        ControlVehicle cv = racerobj.transform.parent.GetComponent<ControlVehicle>();
+        ControlVehicle cv = racerobj.parent.GetComponent<ControlVehicle>();
         //Check to see if the racer passed this checkpoint
         for (int i = 0; i < checkpoints.Length; i++)
         {
             // The racer's checkpoint field holds the index of the next expected checkpoint, so
-            // only checkpoints[obj.checkpoint] can match.
-            if (obj.checkpoint == i && checkpoints[i] == checkpoint)
+            // only checkpoints[racer.checkpoint] can match.
+            if (racer.checkpoint == i && checkpoints[i] == checkpoint)
             {
                 //Give Racer extra time and add health
-                obj.AddTime(extraTime);
-                obj.checkpoint++;
+                racer.AddTime(extraTime);
+                racer.checkpoint++;
                 // Each checkpoint restores 50 health, capped at spawnHealth. For example, 80
                 // health with a cap of 100 becomes 100, not 130.
                 cv.health += 50f;
@@ -132,7 +132,7 @@ public class Race : MonoBehaviour
                 OnCheckpointPass.Invoke();
 
                 //Set Spawn
-                obj.SetRespawn();
+                racer.SetRespawn();
 
                 //Create some audio feedback
                 WaveRider.MakeSound(transform, "random/checkpointpass", 0.5f);
@@ -144,20 +144,20 @@ public class Race : MonoBehaviour
                     // In lap races, passing the last checkpoint wraps the index back to 0 and
                     // completes a lap. With 4 checkpoints, passing index 3 makes the count 4,
                     // which is at least Length.
-                    if (obj.checkpoint >= checkpoints.Length)
+                    if (racer.checkpoint >= checkpoints.Length)
                     {
                         OnLap.Invoke();
                         // The lap number is read before the increment, so the first completed lap
                         // is shown as lap 0.
-                        UINotification.instance.SetRaceNotification(LanguageManager.ins.Get("laptime") + obj.lap + ": " + TimesManager.ins.ConvertTime(lapTime));
+                        UINotification.instance.SetRaceNotification(LanguageManager.ins.Get("laptime") + racer.lap + ": " + TimesManager.ins.ConvertTime(lapTime));
                         lapTime = 0;
                         checkpointTime = 0;
-                        if (obj.lap == 0)
+                        if (racer.lap == 0)
                             OnFirstLap.Invoke();
-                        obj.lap++;
-                        obj.checkpoint = 0;
+                        racer.lap++;
+                        racer.checkpoint = 0;
                         //Did we reach the last lap?
-                        if (obj.lap == laps)
+                        if (racer.lap == laps)
                         {
                             FinishRace();
                         }

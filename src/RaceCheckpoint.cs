@@ -45,9 +45,9 @@ public class RaceCheckpoint : MonoBehaviour
     /// <param name="other"></param>
     void OnTriggerEnter(Collider other)
     {
-        Racer obj = other.transform.GetComponent<Racer>();
+        Racer racer = other.transform.GetComponent<Racer>();
         
-        if (obj != null) //We passed a checkpoint.
+        if (racer != null) //We passed a checkpoint.
         {
             // Starting only happens when no race is running, which keeps starters inert during
             // another race.
@@ -63,19 +63,19 @@ public class RaceCheckpoint : MonoBehaviour
                 UINotification.instance.SetRaceNotification(LanguageManager.ins.Get("raceStart"));
                 
                 //Make this point the new spawn point
-                obj.SetRespawn();
-                obj.checkpoint = 0;
-                obj.lap = 0;
+                racer.SetRespawn();
+                racer.checkpoint = 0;
+                racer.lap = 0;
                 // The starter's extraTime becomes the whole initial budget rather than being
                 // added.
-                obj.timeleft = extraTime;
-                obj.lastTimeAdd = extraTime;
+                racer.timeleft = extraTime;
+                racer.lastTimeAdd = extraTime;
 
-                Race ars = startThisRace.GetComponent<Race>();
+                Race startedRace = startThisRace.GetComponent<Race>();
 
 
                 CheckpointParticle();
-                ars.UpdateCheckpointGraphics();
+                startedRace.UpdateCheckpointGraphics();
 
                 // The starter hides itself after launch; UpdateRaceStarterGraphic keeps polling
                 // every 5 seconds while it is disabled, since Invoke continues on inactive

@@ -69,8 +69,8 @@ public class UIPauseButton : MonoBehaviour
 	{
 		WaveRider.MakeSound(transform, "snd_pause", 0.5f);
 		WaveRider.state = WaveRider.GameState.Paused;
-		AudioSource[] x = GameObject.Find("Player").GetComponentsInChildren<AudioSource>();
-		foreach(AudioSource a in x)
+		AudioSource[] sources = GameObject.Find("Player").GetComponentsInChildren<AudioSource>();
+		foreach(AudioSource a in sources)
 		{	a.Pause(); }
 		Time.timeScale = 0.0f;
 		MusicMaster.ins.MuffleSong();
@@ -94,8 +94,8 @@ public class UIPauseButton : MonoBehaviour
 	{
 		WaveRider.MakeSound(transform, "snd_unpause", 0.5f);
 		WaveRider.state = WaveRider.GameState.Driving;
-		AudioSource[] x = GameObject.Find("Player").GetComponentsInChildren<AudioSource>();
-		foreach(AudioSource a in x)
+		AudioSource[] sources = GameObject.Find("Player").GetComponentsInChildren<AudioSource>();
+		foreach(AudioSource a in sources)
 		{	a.UnPause(); }
 		// Restores WaveRider.gameSpeed rather than 1, keeping any slowed game speed.
 		Time.timeScale = WaveRider.gameSpeed;
