@@ -12,7 +12,7 @@ public class EmissiveReduce : MonoBehaviour
 
     public void MaxIntensity(float intensity = 3)
     {
-        m.SetColor("_EmissionColor", new Color(1, 1, 1, 1) * intensity);
+        m.SetColor("_EmissionColor", Color.white * intensity);
     }
 
     private void Update()

@@ -11,7 +11,7 @@ public class EmissiveSlow : MonoBehaviour
     private void Update()
     {
         // Emission pulses between -0.25 and 1.25 over a cycle of about 6.28 s.
-        m.SetColor("_EmissionColor", new Color(1, 1, 1, 1) * (Mathf.Sin(Time.timeSinceLevelLoad) * 0.75f + 0.5f));
+        m.SetColor("_EmissionColor", Color.white * (Mathf.Sin(Time.timeSinceLevelLoad) * 0.75f + 0.5f));
 
     }
 }

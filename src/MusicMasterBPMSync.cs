@@ -33,7 +33,7 @@ public class MusicMasterBPMSync: MonoBehaviour
         if (musicPlayer.time < startTime || musicPlayer.time > endTime) return;
         // The first 0.1 s after each beat counts as the beat, so every frame in that window
         // invokes onBeat.
-        if (musicPlayer.time % (beatTime) < 0.1f)
+        if (musicPlayer.time % beatTime < 0.1f)
         {
             onBeat.Invoke();
             Debug.Log("Beat");

@@ -66,7 +66,7 @@ public class RaceManager : MonoBehaviour {
         OnRaceFinished.Invoke();
         UINotification.instance.SetRaceNotification("Race completed!");
         TimesManager.ins.SaveTimer();
-        currentRace.gameObject.SetActive(false);
+        currentRace.SetActive(false);
         currentRace = null;
     }
 

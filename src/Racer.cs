@@ -52,7 +52,7 @@ public class Racer : MonoBehaviour
         transform.parent.rotation = respawnParentRotation;
 
         // Velocity is zeroed so the vehicle does not keep its momentum after teleporting.
-        transform.parent.gameObject.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 0);
+        transform.parent.gameObject.GetComponent<Rigidbody>().velocity = Vector3.zero;
 
     }
 

@@ -97,9 +97,9 @@ public class RacingCamera : MonoBehaviour {
     {
         cinemachineVirtualCam.m_Lens.FieldOfView = 30;
         racingFov = 50;
-        Vector3 newpos = player.transform.GetChild(0).transform.position;
+        Vector3 newpos = player.transform.GetChild(0).position;
 
-        newpos += player.transform.GetChild(0).transform.forward * 200f;
+        newpos += player.transform.GetChild(0).forward * 200f;
         //Do a dong shot >:D
         cinemachineVirtualCam.transform.position = newpos;
         cinemachineVirtualCam.transform.position += cinemachineVirtualCam.transform.up * UnityEngine.Random.Range(10f, 20f);

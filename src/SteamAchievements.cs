@@ -126,7 +126,6 @@ public class SteamAchievements : MonoBehaviour
     }
     void OnFinishRace_UnlockAchievement(string _sceneName, bool _hardcore)
     {
-        int _selected = PlayerPrefs.GetInt("MapStatus_selected");
         // Each highway win stores a per-rider flag, e.g. key "aero_HW1" = 1, which
         // RiderCompletedAllMaps reads.
         switch (_sceneName)

@@ -19,7 +19,7 @@ public class TriggerRaceNotif : MonoBehaviour
 	
     void OnTriggerEnter(Collider other)
     {
-        if(other.transform == GameObject.Find("Player").transform.GetChild(0).transform)
+        if(other.transform == GameObject.Find("Player").transform.GetChild(0))
         {
             string subtitlefixed = LanguageManager.ins.Get(subtitle);
             // "&n" in a localized subtitle marks a line break.

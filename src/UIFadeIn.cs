@@ -4,7 +4,7 @@ using DG.Tweening;
 
 public class UIFadeIn : MonoBehaviour
 {
-    public Color fromColor = new Color(0f, 0f, 0f, 1f);
+    public Color fromColor = Color.black;
 
     // Start is called before the first frame update
     void Start()
@@ -12,7 +12,7 @@ public class UIFadeIn : MonoBehaviour
         Image img = this.GetComponent<Image>();
         img.color = this.fromColor;
         // Starts at an opaque fromColor and fades to transparent black over 4s.
-        img.DOColor(new Color(0f, 0f, 0f, 0f), 4f);
+        img.DOColor(Color.clear, 4f);
     }
 
     public void FadeIn(bool force = false)
@@ -24,7 +24,7 @@ public class UIFadeIn : MonoBehaviour
         }
         Image img = this.GetComponent<Image>();
         img.color = this.fromColor;
-        img.DOColor(new Color(0f, 0f, 0f, 0f), 4f);
+        img.DOColor(Color.clear, 4f);
     }
 
     public void FadeInTime(float time = 1f)

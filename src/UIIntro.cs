@@ -24,8 +24,8 @@ public class UIIntro : MonoBehaviour
 
     void StartFadingTextIn()
     {
-        text1.DOColor(new Color(1f, 1f, 1f, 1f), 2);
-        text2.DOColor(new Color(1f, 1f, 1f, 1f), 2);
+        text1.DOColor(Color.white, 2);
+        text2.DOColor(Color.white, 2);
     }
 
     private void EndReached(UnityEngine.Video.VideoPlayer vp)

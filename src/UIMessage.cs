@@ -32,11 +32,10 @@ public class UIMessage : MonoBehaviour
 
     void ResetAll()
     {
-        Color transparent = new Color(0, 0, 0, 0);
-        title.color = transparent;
-        subtitle.color = transparent;
-        picture.color = transparent;
-        background.color = transparent;
+        title.color = Color.clear;
+        subtitle.color = Color.clear;
+        picture.color = Color.clear;
+        background.color = Color.clear;
         // Shifts each element right by offset; CreateMessage slides them back by the same amount.
         title.rectTransform.position += offset;
         subtitle.rectTransform.position += offset;

@@ -21,10 +21,8 @@ public class UISlider : MonoBehaviour {
 	/// </summary>
 	public void CheckSlider()
 	{
-		float w;
-		float x;
-		x = GetComponent<RectTransform>().position.x;
-		w = GetComponent<RectTransform>().rect.width;
+		float x = GetComponent<RectTransform>().position.x;
+		float w = GetComponent<RectTransform>().rect.width;
 		Debug.Log("Width " +w);
 		Debug.Log("x " + x);
 		Debug.Log("mousex"+ Input.mousePosition.x);

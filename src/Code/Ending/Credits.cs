@@ -89,8 +89,6 @@ namespace Code.Ending
         {
             // Role is a class, so this changes the stored entry itself; each role is shown only
             // once.
-            var localizedRole = role;
-
             if (role.PeopleLocalized)
             {
                 var peopleList = new List<string>();
@@ -99,14 +97,14 @@ namespace Code.Ending
                     peopleList.Add(LanguageManager.ins.Get("cred_" + person, ""));
                 });
 
-                localizedRole.People = peopleList.ToArray();
+                role.People = peopleList.ToArray();
             }
             else
             {
-                localizedRole.Name = LanguageManager.ins.Get("cred_" + role.Name, "");
+                role.Name = LanguageManager.ins.Get("cred_" + role.Name, "");
             }
 
-            return localizedRole;
+            return role;
         }
 
         private void SetRandomTextAsCurrent()
@@ -125,8 +123,7 @@ namespace Code.Ending
         {
             // For example, name "Art" with two people gives three lines: the name in bold pink,
             // then each person in blue.
-            var textValue = roleName.WithColor(ColorPink).WithBold() + "\n" + string.Join("\n", rolePeople).WithColor(ColorBlue);
-            _currentTextBox.text = textValue;
+            _currentTextBox.text = roleName.WithColor(ColorPink).WithBold() + "\n" + string.Join("\n", rolePeople).WithColor(ColorBlue);
         }
 
         private void AddRoleIndex()

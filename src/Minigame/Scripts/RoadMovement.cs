@@ -22,8 +22,8 @@ namespace Minigame.Scripts
 			roadFirstInitial = roadFirst;
 			roadLastInitial = roadLast;
 
-			roadFirstInitialPosition = roadFirst.transform.position;
-			roadLastInitialPosition = roadLast.transform.position;
+			roadFirstInitialPosition = roadFirst.position;
+			roadLastInitialPosition = roadLast.position;
 
 			roadFirst
 				.UpdateAsObservable()
@@ -38,8 +38,8 @@ namespace Minigame.Scripts
 				.Where(_ => roadLast.position.x <= roadFirstInitialPosition.x)
 				.Do(_ => roadFirst = roadLastInitial)
 				.Do(_ => roadLast = roadFirstInitial)
-				.Do(_ => roadFirst.transform.position = roadFirstInitialPosition)
-				.Do(_ => roadLast.transform.position = roadLastInitialPosition)
+				.Do(_ => roadFirst.position = roadFirstInitialPosition)
+				.Do(_ => roadLast.position = roadLastInitialPosition)
 				.Subscribe();
 		}
 	}
