@@ -33,30 +33,7 @@ namespace UniRx
         public static IObservable<long> Interval(TimeSpan period) => Rx.Interval(period, GameLoop.Scheduler);
         public static IObservable<T> Delay<T>(this IObservable<T> source, TimeSpan dueTime) => Rx.Delay(source, dueTime, GameLoop.Scheduler);
         public static IObservable<T> Throttle<T>(this IObservable<T> source, TimeSpan dueTime) => Rx.Throttle(source, dueTime, GameLoop.Scheduler);
-
-        public static IObservable<T> SampleEvery<T>(IObservable<T> source, Func<int> seconds)
-        {
-            return Rx.Create<T>(observer =>
-            {
-                bool hasValue = false;
-                T latest = default;
-                IScheduler scheduler = GameLoop.Scheduler;
-                var timer = new SerialDisposable();
-                Action tick = null;
-                tick = () => timer.Disposable = scheduler.Schedule(TimeSpan.FromSeconds(seconds()), () =>
-                {
-                    if (hasValue)
-                    {
-                        hasValue = false;
-                        observer.OnNext(latest);
-                    }
-                    tick();
-                });
-                tick();
-                IDisposable sub = source.Subscribe(v => { latest = v; hasValue = true; }, observer.OnError);
-                return new CompositeDisposable(sub, timer);
-            });
-        }
+        public static IObservable<T> Sample<T>(this IObservable<T> source, TimeSpan interval) => Rx.Sample(source, interval, GameLoop.Scheduler);
 
         public static IObservable<long> EveryUpdate()
         {

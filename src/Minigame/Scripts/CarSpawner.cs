@@ -16,8 +16,8 @@ namespace Minigame.Scripts
 		private void Start()
 		{
 			// Each emitted tick spawns one car on a road picked at random.
-			Observable.SampleEvery(Observable.Interval(TimeSpan.FromSeconds(1)),
-			() => spawnSeconds
+			Observable.Interval(TimeSpan.FromSeconds(1)).Sample(
+			TimeSpan.FromSeconds(spawnSeconds)
 			).SelectMany(
 			(long pos) =>
 			{
