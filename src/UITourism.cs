@@ -4,23 +4,23 @@ using UnityEngine.UI;
 public class UITourism : MonoBehaviour 
 {
 	Text t;
-	string enabled;
-	string disabled;
+	string onLabel;
+	string offLabel;
 
 	// Use this for initialization
 	void Start () 
 	{
 		t = GetComponent<Text>();
-		enabled = LanguageManager.ins.Get("on");
-		disabled = LanguageManager.ins.Get("off");
+		onLabel = LanguageManager.ins.Get("on");
+		offLabel = LanguageManager.ins.Get("off");
 	}
 	
 	// Update is called once per frame
 	void Update () 
 	{
-		t.text = disabled;
+		t.text = offLabel;
 		// Shows the localised on/off label for WaveRider.tourism each frame.
 		if(WaveRider.tourism)
-		{	t.text = enabled; }
+		{	t.text = onLabel; }
 	}
 }
