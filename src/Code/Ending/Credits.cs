@@ -70,7 +70,7 @@ namespace Code.Ending
             Observable.Interval(TimeSpan.FromSeconds(10.0))
                 .Where(_ => roles.Count > _currentRoleIndex)
                 .Do(_ => SetCurrentRoleData())
-                .Do(_ => SetRandomTextAsCurrent())
+                .Do(_ => SetFirstTextAsCurrent())
                 .Select(_ => GetCurrentRoleData())
                 .Select(GetLocalizedRole)
                 .Do(role => SetCurrentTextValues(role.Name, role.People))
@@ -107,7 +107,7 @@ namespace Code.Ending
             return role;
         }
 
-        private void SetRandomTextAsCurrent()
+        private void SetFirstTextAsCurrent()
         {
             // Takes the front box; moving it to the back afterwards cycles the boxes in order.
             _currentTextBox = textBoxesList[0];
